@@ -1,0 +1,41 @@
+using UnityEngine;
+
+[System.Serializable]
+public class CoinsGUIController : MonoBehaviour
+{
+	private GAMESTATE gameState;      
+	private TextMesh CoinsTxt;   
+	private float coins;
+	
+	
+	public virtual void Start()
+	{      
+		GameObject NA_PersistObj = GameObject.Find("__GAMESTATE");
+
+		gameState = FindObjectOfType(typeof(GAMESTATE)) as GAMESTATE;
+		
+		// Needs a child named "Coins txt" with a TextMesh.
+		CoinsTxt = transform.Find("Coins txt").GetComponent(typeof(TextMesh)) as TextMesh;
+		
+		coins = GAMESTATE.COINS;
+	
+		resetCoins();
+	}
+	
+	public virtual void updateCoins( float amount )//handles updating coins in gui and gamestate
+	{	      
+		// amount may be negative. The field and GAMESTATE.COINS stay equal, e.g. 3 + 2 shows "5".
+		coins = coins + amount;
+		var t1 = CoinsTxt;
+		var o2 = coins;
+		t1.text = o2.ToString();
+		GAMESTATE.COINS = o2;
+	}
+	
+	public virtual void resetCoins()
+	{	      
+		var t1 = CoinsTxt;
+		var o2 = coins = GAMESTATE.COINS;
+		t1.text = o2.ToString();
+	}
+}
