@@ -537,6 +537,7 @@ public class BossWizardController : MonoBehaviour
 		(this).playerStatus.cameraManager.fadeToMountain();
 		MountianExplode mountian = ((MountianExplode)UnityEngine.Object.FindObjectOfType(typeof(MountianExplode)));
 		mountian.enabled = true;
+		mountian.StartCoroutine(mountian.Explode());
 		// The waits stage the sequence. After 2 s the meshes swap, after 2.5 s the score is
 		// recorded and the camera returns to the main view, and after 5.5 s the level is cleaned
 		// up and the visuals are restored.

@@ -11,6 +11,7 @@ public class BossYetiController : MonoBehaviour{
 	private bool isDead= false;
 	public bool isActive = false;
 	public CameraControllerMain cameraScript;
+	public CameraControllerCircle cameraCircle;
 	private LvManager LevelScript;
 	public int health = 100;
 	public float spinSpeed = 3;
@@ -390,7 +391,7 @@ public class BossYetiController : MonoBehaviour{
 		var smash = blastFireworks();
 		yield return new WaitForSeconds(0.5f);
 		bossContainer.animation.PlayQueued("yeti-death",QueueMode.CompleteOthers);
-		cameraScript.distanceFromCenter = 55;
+		if(cameraCircle) cameraCircle.distanceFromCenter = 55;
 		audio.clip = deathSound;
 		audio.Play();
 		audioMain.clip = deathSound;
@@ -431,11 +432,11 @@ public class BossYetiController : MonoBehaviour{
 		audioMain.Play();
 		yield return new WaitForSeconds(3.5f);
 		
-		cameraScript.distanceFromCenter = 33;
+		if(cameraCircle) cameraCircle.distanceFromCenter = 33;
 		yield return new WaitForSeconds(0.5f);
 		// The boss object is turned off only after the level end is called, because turning it off
 		// stops this coroutine.
-		LevelScript.levelEnd();
+		LevelScript.StartCoroutine(LevelScript.winLevel());
 		
 		gameObject.SetActive(false);
 	}

@@ -55,5 +55,12 @@ public class HealthBossGUIController : MonoBehaviour {
 	public void animateIn () {
 		animation.Play("health-drop-down");
 	}
+	
+	// Plays the drop-down backwards from its end, taking the bar away again.
+	public void animateOut () {
+		animation["health-drop-down"].speed = -1;
+		animation["health-drop-down"].time = animation["health-drop-down"].length;
+		animation.Play("health-drop-down");
+	}
 		
 }

@@ -16,6 +16,7 @@ public class PlayerStatus : MonoBehaviour {
 	public float maxHealth = 100;
 	public float minHealth = 0;
 	public AudioClip hitSound;
+	public CameraManager cameraManager;
 	
 
 	
@@ -114,6 +115,11 @@ public class PlayerStatus : MonoBehaviour {
 		if(lives <= 0)
 			lives = 0;
 		livesController.updateLives(amount);
+	}
+	
+	// Keeps this score as the level's result, e.g. before the wizard level is won.
+	public void recordSceneScore() {
+		GAMESTATE.SCORE = score;
 	}
 	
 	public void updateScore(float amount) {

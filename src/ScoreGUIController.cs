@@ -29,4 +29,12 @@ public class ScoreGUIController : MonoBehaviour
     {
         scoreTxt.animation.Play("scoreOut");
     }
+
+    // Plays scoreOut backwards from its end, bringing the score back.
+    public void animateIn()
+    {
+        scoreTxt.animation["scoreOut"].speed = -1;
+        scoreTxt.animation["scoreOut"].time = scoreTxt.animation["scoreOut"].length;
+        scoreTxt.animation.Play("scoreOut");
+    }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-public enum sliderTypeEnum { MUSIC_VOLUME, SOUND_VOLUME};
 
 [System.Serializable]
 public class SliderController : MonoBehaviour

@@ -1,0 +1,29 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Starts the level 3 (broken ice) boss fight when the player enters the arena: camera,
+/// boss and boss music. It acts only while isActive and disarms itself. LvManager.playerDied
+/// keeps it disarmed.
+/// </summary>
+[System.Serializable]
+public class ArenaTriggerBrokenIce : MonoBehaviour {
+	public bool isActive = true;
+	public NarwhalController boss;
+	private CameraControllerMain cameraScript;
+	private LvManager levelManager;
+
+	public void Start () {
+		cameraScript = Camera.main.GetComponent("CameraControllerMain") as CameraControllerMain;
+		levelManager = FindObjectOfType(typeof(LvManager)) as LvManager;
+	}
+
+	public void OnTriggerEnter (Collider other) {
+		if (other.gameObject.tag == "Player" && isActive) {
+			isActive = false;
+			cameraScript.StartCoroutine(cameraScript.arenaBrokenIce());
+			boss.setupBoss();
+			levelManager.playBossMusic();
+		}
+	}
+}
