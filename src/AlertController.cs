@@ -24,13 +24,16 @@ public class AlertController : MonoBehaviour {
 	private StoreController storeController;
 	private ScreenManager screenManager;
 
+	// Hidden on waking, before any Start, so an alert raised from another object's Start stays up.
+	public void Awake () {
+		// Only the box and buttons are hidden, so this object can still be found and reached.
+		hideAlert();
+	}
+
 	public void Start () {
 		gameState = FindObjectOfType(typeof(GAMESTATE)) as GAMESTATE;
 		storeController = FindObjectOfType(typeof(StoreController)) as StoreController;
 		screenManager = FindObjectOfType(typeof(ScreenManager)) as ScreenManager;
-
-		// Only the box and buttons are hidden, so this object can still be found and reached.
-		hideAlert();
 	}
 
 	public void Setup (string type) {
