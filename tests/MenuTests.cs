@@ -135,6 +135,7 @@ public class MenuTests : GameTest {
 		Assert.Equal("IceBergs", NextScene());
 		Assert.Equal(2, GAMESTATE.CURRENTLEVEL);
 		Assert.Equal(2, PlayerPrefs.GetInt("CURRENTLEVEL"));
+		Assert.Empty(Engine.Errors);
 	}
 
 	// Locked levels get the locked plate frame; a level shows as many lit stars as it has earned.
