@@ -153,6 +153,11 @@ public class LvManager : MonoBehaviour
 		GAMESTATE.SCORE = playerStatus.score;
 		// The saved level is the next one, so a later load continues after the level just won.
 		GAMESTATE.CURRENTLEVEL = currentLevelIs + 1;
+		// The next level is unlocked too; the fifth level's flag is LEVEL6ACTIVE.
+		if(currentLevelIs == 1) GAMESTATE.LEVEL2ACTIVE = true;
+		else if(currentLevelIs == 2) GAMESTATE.LEVEL3ACTIVE = true;
+		else if(currentLevelIs == 3) GAMESTATE.LEVEL4ACTIVE = true;
+		else if(currentLevelIs == 4) GAMESTATE.LEVEL6ACTIVE = true;
 		gameState.savePlayerPrefs();
 		return true;
 	}

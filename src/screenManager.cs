@@ -784,6 +784,8 @@ public class ScreenManager : MonoBehaviour {
   public void loadNextLevel() {
     // rest lives
     GAMESTATE.HEALTH = 100;
+    // the tally's high score and best time are saved with the rest
+    gameState.savePlayerPrefs();
 
     // load the credits screen if this is the last level
     if(GAMESTATE.CURRENTLEVEL > 5) Application.LoadLevel("Credits");

@@ -127,7 +127,7 @@ public class TallyScreen : MonoBehaviour {
 		
 		// The award goes only to a strictly shorter time, and the text then shows this run's time
 		// as the best.
-		if (!(time >= bestTime)){
+		if (!(time >= bestTime) || bestTime == 0){
 			
 			bestTime = time;
 			addBestTimeAward();
@@ -218,36 +218,36 @@ public class TallyScreen : MonoBehaviour {
 	
 	public float getBestTime (){
 		// Lower is better here. A shorter run replaces the stored per-level time, while an equal
-		// time is left alone.
+		// time is left alone. A stored 0 means no time yet, so the first run is recorded.
 		switch (currentLevelNum){
 			case 1:
 				
 				bestTime = GAMESTATE.LEVEL1TIME;
-				if (!(bestTime <= time)){
+				if (!(bestTime <= time) || bestTime == 0){
 					GAMESTATE.LEVEL1TIME = time;
 				}
 			break;
 			case 2:
 				bestTime = GAMESTATE.LEVEL2TIME;
-				if (!(bestTime <= time)){
+				if (!(bestTime <= time) || bestTime == 0){
 					GAMESTATE.LEVEL2TIME = time;
 				}	
 			break;
 			case 3:
 				bestTime = GAMESTATE.LEVEL3TIME;
-				if (!(bestTime <= time)){
+				if (!(bestTime <= time) || bestTime == 0){
 					GAMESTATE.LEVEL3TIME = time;
 				}	
 			break;
 			case 4:
 				bestTime = GAMESTATE.LEVEL4TIME;
-				if (!(bestTime <= time)){
+				if (!(bestTime <= time) || bestTime == 0){
 					GAMESTATE.LEVEL4TIME = time;
 				}	
 			break;
 			case 6:
 				bestTime = GAMESTATE.LEVEL6TIME;
-				if (!(bestTime <= time)){
+				if (!(bestTime <= time) || bestTime == 0){
 					GAMESTATE.LEVEL6TIME = time;
 				}	
 			break;
