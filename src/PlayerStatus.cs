@@ -74,7 +74,7 @@ public class PlayerStatus : MonoBehaviour {
 			audio.Play();
 		}
 		// Damage is floored before it is negated, so 12.7 damage removes 12 health.
-		updateHealth(Mathf.Floor(-damage));
+		updateHealth(-Mathf.Floor(damage));
 		
 		//hurt sound && flash for 0.5 secs
 		audio.clip = hitSound;

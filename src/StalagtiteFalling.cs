@@ -31,6 +31,7 @@ public class StalagtiteFalling : MonoBehaviour
 		rigidbody.useGravity = true;
 		shadow.enabled = true;
 		isDestroyed = false;
+		canHurt = true;
 		
 		if (doDestroy) {
 			yield return new WaitForSeconds(1.5f);
