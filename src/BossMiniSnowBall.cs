@@ -15,7 +15,7 @@ private LvManager LevelScript;
 	public virtual void Start () {
 	cameraScript = Camera.main.GetComponent("CameraControllerMain") as CameraControllerMain;
 	cameraScript.StartCoroutine(cameraScript.arenaWin());
-	GameObject LevScriptObject = GameObject.Find("_LEVELMANAGER");
+	GameObject LevScriptObject = GameObject.Find("_LEVEL MGR");
 	LevelScript = LevScriptObject.GetComponent("LvManager") as LvManager;
 		// The sound loop below waits on this clip's length, so the hop and the bounce sound stay
 		// in step.
