@@ -161,6 +161,8 @@ public class BossTests : GameTest {
 		EnterArena();
 		Click(cam, b);
 		Assert.Equal(95, boss.health);
+		boss.applyDamage(-5); // within the half-second hit cooldown: ignored
+		Assert.Equal(95, boss.health);
 		HitUntilDead(() => boss.applyDamage(-5), 0.55f);
 		Assert.False(b);
 		AssertLevelWon(1);
