@@ -19,7 +19,7 @@ public class BossMiniYeti : MonoBehaviour {
 	cameraScript = Camera.main.GetComponent("CameraControllerMain") as CameraControllerMain;
 	cameraScript.StartCoroutine(cameraScript.arenaWin());
 	
-	GameObject LevScriptObject = GameObject.Find("_LEVELMANAGER");
+	GameObject LevScriptObject = GameObject.Find("_LEVEL MGR");
 	LevelScript = LevScriptObject.GetComponent("LvManager") as LvManager;
 	
 	StartCoroutine(playSound());

@@ -127,7 +127,7 @@ public class BossWizardController : MonoBehaviour
 					}
 					else
 					{
-						this.StartCoroutine(this.taunt());
+						this.StartCoroutine(this.tauntAndSpawn());
 						this.stateTimer = 2;
 					}
 				}
@@ -557,7 +557,7 @@ public class BossWizardController : MonoBehaviour
 		(this).disableLevelEnemeys();
 		(this).bossMesh.SetActive(true);
 		(this).scoreController.animateIn();
-		(this).ringOfFire.SendMessage("endRing");
+		(this).ringOfFire.SendMessage("stopRing");
 		(this).lightning.stopLightning();
 		// The visuals hidden earlier are restored after cleanup, so the boss objects are complete
 		// again once the sequence ends.

@@ -121,6 +121,7 @@ public class BossYetiController : MonoBehaviour{
 		// Die relies on LevelScript to end the level, so setupBoss must run before the boss can
 		// take its final hit.
 		LevelScript = sceneMgr.GetComponent("LvManager") as LvManager;
+		gameState = GameObject.Find("__GAMESTATE").GetComponent("GAMESTATE") as GAMESTATE;
 	}
 	
 	public virtual void stopAudio(){

@@ -47,13 +47,15 @@ public class MountianSphereTrigger : UnityEngine.MonoBehaviour
                 this.audio.clip = destroySound;
                 this.audio.Play();
             }
-            StartCoroutine(launchFragments());
-            scoreController.animateOut();
-            levelManager.playBossMusic();
-            cameraScript.StartCoroutine(cameraScript.shake());
             // Must be saved before the sphere is moved, because launchFragments spawns around
             // itemLocation.
             itemLocation = this.transform.position;
+            StartCoroutine(launchFragments());
+            arenaGameObject.SetActiveRecursively(true);
+            arena.setupArena();
+            scoreController.animateOut();
+            levelManager.playBossMusic();
+            cameraScript.StartCoroutine(cameraScript.shake());
             // Moves the sphere far below the level rather than destroying it, so this object's
             // coroutines keep running.
             this.transform.position = new UnityEngine.Vector3(0, -2000, 0);
