@@ -76,6 +76,7 @@ public class PickupItems : MonoBehaviour
 
         // Returns at once when pickedUp is set.
         if (pickedUp) yield break;
+        pickedUp = true;
 
         // A mini-boss on the same object dies on touch. Only the first matching component in this
         // chain is handled.

@@ -108,7 +108,12 @@ namespace UnityEngine {
 			forward = forward.normalized;
 			if (forward.sqrMagnitude == 0) return identity;
 			Vector3 right = Vector3.Cross(up, forward);
-			if (right.sqrMagnitude < 1e-8f) right = Vector3.Cross(Vector3.forward, forward);
+			if (right.sqrMagnitude < 1e-8f) {
+				// as the engine: a view along up turns z onto the view (up (0,1,0) gives pitch -90)
+				Vector3 axis = Vector3.Cross(Vector3.forward, forward);
+				if (axis.sqrMagnitude < 1e-8f) return forward.z > 0 ? identity : AngleAxis(180, Vector3.up);
+				return AngleAxis((float)Math.Acos(Mathf.Clamp(forward.z, -1, 1)) * Mathf.Rad2Deg, axis.normalized);
+			}
 			right = right.normalized;
 			Vector3 newUp = Vector3.Cross(forward, right);
 			// rotation matrix columns: right, newUp, forward
