@@ -292,10 +292,6 @@ namespace UnityEngine {
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner) {
-			foreach (Coroutine co in coroutines.Where(c => c.owner == owner).ToList()) { co.done = true; coroutines.Remove(co); }
-		}
-
 		static void Advance(Coroutine co) {
 			while (true) {
 				IEnumerator e = co.stack.Peek();

@@ -149,9 +149,7 @@ namespace UnityEngine {
 		}
 
 		public void Stop() { foreach (AnimationState s in states.Values) { s.enabled = false; s.time = 0; } queue.Clear(); }
-		public void Stop(string name) { this[name].enabled = false; this[name].time = 0; }
 		public void Rewind() { foreach (AnimationState s in states.Values) s.time = 0; }
-		public void Rewind(string name) { this[name].time = 0; }
 
 		internal override void OnCloned() {
 			states = states.Values.ToDictionary(s => s.name, s => new AnimationState {

@@ -8,7 +8,7 @@ namespace UnityEngine {
 
 	public sealed class Camera : Behaviour {
 		public float fieldOfView = 60;
-		public float nearClipPlane = 0.3f;
+		const float nearClipPlane = 0.3f;
 		public bool orthographic;
 		public float orthographicSize = 5;
 		public Rect rect = new Rect(0, 0, 1, 1);
@@ -65,7 +65,7 @@ namespace UnityEngine {
 		public bool enabled = true;
 		public bool isTrigger;
 
-		public Rigidbody attachedRigidbody {
+		internal Rigidbody attachedRigidbody {
 			get {
 				for (Transform t = transform; t != null; t = t.parent) if (t.gameObject.rigidbody != null) return t.gameObject.rigidbody;
 				return null;
@@ -151,7 +151,6 @@ namespace UnityEngine {
 		public Collider collider;
 		public Vector3 point;
 		public Vector3 normal;
-		public float distance;
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
@@ -173,7 +172,7 @@ namespace UnityEngine {
 
 	public sealed class Rigidbody : Component {
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
+		Vector3 angularVelocity;
 		public float mass = 1;
 		public float drag;
 		public float angularDrag = 0.05f;
@@ -237,7 +236,7 @@ namespace UnityEngine {
 	}
 
 	public static class Physics {
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		internal static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		static readonly HashSet<KeyValuePair<Collider, Collider>> ignored = new HashSet<KeyValuePair<Collider, Collider>>();
 		static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
 
@@ -270,7 +269,7 @@ namespace UnityEngine {
 				float d; Vector3 n;
 				if (c.Raycast(ray, out d, out n) && d <= best) {
 					best = d; found = true;
-					hit.collider = c; hit.distance = d; hit.normal = n; hit.point = ray.GetPoint(d);
+					hit.collider = c; hit.normal = n; hit.point = ray.GetPoint(d);
 				}
 			}
 			return found;
