@@ -48,8 +48,6 @@ public class DestructableMountianTrigger : MonoBehaviour
                 audio.clip = destroySound;
                 audio.Play();
             }
-            // Saved before the fragments are launched around it and the mountain is moved away.
-            itemLocation = transform.position;
             StartCoroutine(launchFragments());
             boss.setupBoss();
             arenaGameObject.SetActiveRecursively(true);
@@ -58,8 +56,9 @@ public class DestructableMountianTrigger : MonoBehaviour
             scoreController.animateOut();
             levelManager.playBossMusic();
             cameraScript.StartCoroutine(cameraScript.shake());
-            // It is moved out of sight rather than destroyed, so this coroutine and the fragment
-            // fades it started keep running.
+            // Saved before the mountain is moved away. It is moved out of sight rather than
+            // destroyed, so this coroutine and the fragment fades it started keep running.
+            itemLocation = transform.position;
             this.transform.position = new Vector3(0,- 2000,0);
             cameraScript.StartCoroutine(cameraScript.arenaCameraBoss());
             // The vent emitter stays for three seconds after the shatter.

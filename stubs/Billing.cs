@@ -1,6 +1,6 @@
 // Billing stand-in for the app-store plug-ins: not the real plug-in; a purchase never succeeds.
 // Requests are answered at once with the failure events StoreController listens to. The raise
-// methods are for tests only; nothing in the game or the stand-in calls them.
+// methods are for a test's own call only; nothing in the game or the stand-in calls them.
 using System;
 using System.Collections.Generic;
 
@@ -30,11 +30,7 @@ public static class AmazonIAPManager
 	internal static void failItemDataRequest() { itemDataRequestFailedEvent?.Invoke(); }
 	internal static void failPurchase() { purchaseFailedEvent?.Invoke(); }
 
-	public static void raiseItemDataRequestFailed() { itemDataRequestFailedEvent?.Invoke(); }
-	public static void raisePurchaseFailed() { purchaseFailedEvent?.Invoke(); }
 	public static void raisePurchaseSuccessful(AmazonReceipt receipt) { purchaseSuccessfulEvent?.Invoke(receipt); }
-	public static void raiseItemDataRequestFinished(List<string> unavailableSkus, List<AmazonItem> availableItems) { itemDataRequestFinishedEvent?.Invoke(unavailableSkus, availableItems); }
-	public static void raiseOnSdkAvailable(bool isTestMode) { onSdkAvailableEvent?.Invoke(isTestMode); }
 }
 
 public static class IABAndroid
@@ -54,7 +50,4 @@ public static class IABAndroidManager
 	internal static void failPurchase(string productId) { purchaseFailedEvent?.Invoke("billing stand-in: " + productId + " was not bought"); }
 
 	public static void raisePurchaseSucceeded(string productId) { purchaseSucceededEvent?.Invoke(productId); }
-	public static void raisePurchaseCancelled(string error) { purchaseCancelledEvent?.Invoke(error); }
-	public static void raisePurchaseFailed(string error) { purchaseFailedEvent?.Invoke(error); }
-	public static void raiseBillingSupported(bool isSupported) { billingSupportedEvent?.Invoke(isSupported); }
 }
