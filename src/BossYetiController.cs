@@ -384,6 +384,7 @@ public class BossYetiController : MonoBehaviour{
 		//award player;
 		gameState.playerBonus = true;
 		gameState.playerBonusAmount = 1000;
+		GAMESTATE.LEVEL4BOSSBONUS = gameState.playerBonusAmount;
 		isDead = true;
 		removeMinions();
 		bossContainer.animation.Stop();

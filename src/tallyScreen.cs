@@ -125,8 +125,8 @@ public class TallyScreen : MonoBehaviour {
 		
 		timeTxt.text = System.String.Format(formatTime(time));
 		
-		// The award goes only to a strictly shorter time, and the text then shows this run's time
-		// as the best.
+		// The award goes only to a strictly shorter time, or to any time when none is stored yet
+		// (0), and the text then shows this run's time as the best.
 		if (!(time >= bestTime) || bestTime == 0){
 			
 			bestTime = time;

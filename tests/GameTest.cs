@@ -76,6 +76,20 @@ public abstract class GameTest : IDisposable {
 		Engine.Frame();
 	}
 
+	/// <summary>The tally screen's script with its texts and awards, on its own or under a screen.</summary>
+	protected TallyScreen Tally(Transform parent) {
+		GameObject go = parent == null ? Obj("tally") : Obj("tally script", null, parent);
+		Add<AudioSource>(go);
+		TallyScreen t = Add<TallyScreen>(go);
+		TextMesh[] txt = new TextMesh[6];
+		for (int i = 0; i < 6; i++) txt[i] = Add<TextMesh>(Obj("txt" + i, null, go.transform));
+		t.scoreTxt = txt[0]; t.timeTxt = txt[1]; t.bossBonusTxt = txt[2];
+		t.healthBonusTxt = txt[3]; t.highScoreTxt = txt[4]; t.bestTimeTxt = txt[5];
+		t.awardScore = Obj("award score", null, go.transform);
+		t.awardTime = Obj("award time", null, go.transform);
+		return t;
+	}
+
 	/// <summary>A box collider of the given size at a position.</summary>
 	protected GameObject Box(string name, Vector3 position, Vector3 size, string tag = null, Transform parent = null) {
 		GameObject go = Obj(name, tag, parent);

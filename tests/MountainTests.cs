@@ -11,6 +11,7 @@ public class MountainTests : GameTest {
 	LvManager level;
 	Camera cam;
 	CameraControllerMain camScript;
+	ScreenManager screen;
 
 	static GameObject With(GameObject go, params Type[] types) {
 		foreach (Type t in types) go.AddComponent(t);
@@ -47,14 +48,14 @@ public class MountainTests : GameTest {
 	/// <summary>The level's frame: game state, music, cameras, screens, level manager, player, touch and floor.</summary>
 	void Rig(int levelNumber) {
 		GAMESTATE gs = Add<GAMESTATE>(Obj("__GAMESTATE"));
-		With(Obj("bgMusic"), typeof(AudioSource), typeof(bgMusic));
+		With(Obj("bgMusic"), typeof(AudioSource), typeof(bgMusic)).GetComponent<bgMusic>().winSound = new AudioClip();
 		GameObject c = Obj("Main Camera", "MainCamera");
 		c.transform.position = new Vector3(0, 6, -20);
 		cam = Add<Camera>(c);
 		camScript = Add<CameraControllerMain>(c);
 		With(Obj("GUI Camera", "cameraGUI"), typeof(Camera)).transform.position = new Vector3(0, 1000, 0);
 		GameObject s = With(Obj("Screen"), typeof(AudioSource));
-		ScreenManager screen = Add<ScreenManager>(s);
+		screen = Add<ScreenManager>(s);
 		screen.loadingScreenObj = Obj("loading", null, s.transform);
 		screen.loadingScreenBG = With(Obj("dark bg", null, s.transform), typeof(Animation));
 		screen.loader = With(Obj("loader", null, s.transform), typeof(Animation));
@@ -131,6 +132,12 @@ public class MountainTests : GameTest {
 		stalactite.shadow = Add<Projector>(ice);
 		stalactite.playerStatus = status;
 		yeti.iceStalactites = new[] { stalactite };
+		screen.screenBG = With(Obj("screen bg", null, screen.transform), typeof(Animation));
+		screen.topBar = With(Obj("top bar", null, screen.transform), typeof(Animation));
+		screen.bottomBar = With(Obj("bottom bar", null, screen.transform), typeof(Animation));
+		screen.tallyScreenObj = With(Obj("tally screen", null, screen.transform), typeof(Animation));
+		screen.tallyLevelCompleteObj = With(Obj("level complete", null, screen.tallyScreenObj.transform), typeof(Animation));
+		TallyScreen tally = screen.tallyScreenScript = Tally(screen.tallyScreenObj.transform);
 		Load();
 		Frames(2);
 
@@ -156,6 +163,10 @@ public class MountainTests : GameTest {
 		Assert.Equal(0, yeti.health);
 		Assert.True(RunUntil(() => PlayerPrefs.GetInt("CURRENTLEVEL") == 5, 12));
 		Assert.False(b.active);
+		float total = GAMESTATE.SCORE + GAMESTATE.HEALTH * 10 + 1000;
+		Run(5);
+		Assert.Equal("1000", tally.bossBonusTxt.text);
+		Assert.Equal(total.ToString(), tally.scoreTxt.text);
 		Assert.Empty(Engine.Errors);
 	}
 

@@ -67,19 +67,6 @@ public class TallyTests : GameTest {
 		return status;
 	}
 
-	TallyScreen Tally(Transform parent) {
-		GameObject go = parent == null ? Obj("tally") : Obj("tally script", null, parent);
-		Add<AudioSource>(go);
-		TallyScreen t = Add<TallyScreen>(go);
-		TextMesh[] txt = new TextMesh[6];
-		for (int i = 0; i < 6; i++) txt[i] = Add<TextMesh>(Obj("txt" + i, null, go.transform));
-		t.scoreTxt = txt[0]; t.timeTxt = txt[1]; t.bossBonusTxt = txt[2];
-		t.healthBonusTxt = txt[3]; t.highScoreTxt = txt[4]; t.bestTimeTxt = txt[5];
-		t.awardScore = Obj("award score", null, go.transform);
-		t.awardTime = Obj("award time", null, go.transform);
-		return t;
-	}
-
 	LvManager lv;
 	TallyScreen tally;
 	GameObject nextBtn;
