@@ -35,7 +35,7 @@ public class Destructable : MonoBehaviour {
 			isDestroyed = true;
 			
 			gameObject.GetComponent<Collider>().enabled = false;
-			gameObject.tag = null;
+			gameObject.tag = "Untagged";
 			
 			if(destroySound) {
 			audio.clip = destroySound;

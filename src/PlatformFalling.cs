@@ -25,19 +25,19 @@ public class PlatformFalling : MonoBehaviour
         {
             // Random pitch and volume make each fall sound different.
             audio.pitch = Random.Range(0.5f, 1.5f);
-            audio.volume = Random.Range(1f, 1.5f);
+            audio.volume = Random.Range(0.5f, 1f);
             audio.Play();
             // Half-second warning between the sound and the drop.
             yield return new WaitForSeconds(0.5f);
             rigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ;
-            rigidbody.constraints = RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
+            rigidbody.constraints |= RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
             rigidbody.useGravity = true;
         }
 
         if (collisionInfo.gameObject.tag == "water")
         {
             rigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezePositionZ;
-            rigidbody.constraints = RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
+            rigidbody.constraints |= RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
         }
     }
 

@@ -31,11 +31,11 @@ public class PlatformFloating : MonoBehaviour
         if (isStationary)
             yield break;
         float elapsedTime = 0;
-        // Runs at most about one second. Each frame closes deltaTime*2 of the remaining angle: at
-        // 60 fps, about 3.3%.
-        while (elapsedTime < 1 && transform.rotation != defaultRotation && ease)
+        // Runs about one second. Each frame closes 2*deltaTime/(time left) of the remaining angle,
+        // so the tilt shrinks with the square of the time left and is gone at one second.
+        while (elapsedTime < 1 && transform.localRotation != defaultRotation && ease)
         {
-            transform.rotation = Quaternion.Slerp(transform.rotation, defaultRotation, Time.deltaTime * 2);
+            transform.localRotation = Quaternion.Slerp(transform.localRotation, defaultRotation, Time.deltaTime * 2 / (1 - elapsedTime));
             elapsedTime += Time.deltaTime;
             yield return null;
         }

@@ -12,10 +12,10 @@ public class RingOfFire : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter (Collider collisionInfo) {
-		// Only hurts while active, with a random damage of 10 to 29 because the integer Range
-		// excludes the upper bound.
+		// Only hurts while active, with a random damage of 10 to 30 sent as a float, the type
+		// ApplyDamage takes.
 		if(collisionInfo.gameObject.tag == "Player" && isActive)
-			collisionInfo.gameObject.SendMessage("ApplyDamage", UnityEngine.Random.Range(10, 30));
+			collisionInfo.gameObject.SendMessage("ApplyDamage", UnityEngine.Random.Range(10.0f, 30.0f));
 	}
 	
 	void Update () {

@@ -90,6 +90,8 @@ public class RollingRock : MonoBehaviour
         trailEmmiter.emit = true;
 
         this.audio.loop = false;
+        // Restores the volume a fall into water muted.
+        this.audio.volume = GAMESTATE.SFXVOLUME;
         this.audio.clip = fallingSound;
         this.audio.Play();
 
@@ -249,9 +251,8 @@ public class RollingRock : MonoBehaviour
             this.audio.clip = hitGroundSound;
             this.audio.loop = true;
             this.audio.Play();
-            // Yielding a float waits only one frame, not the clip length, so the rolling sound
-            // replaces the impact sound almost at once.
-            yield return this.audio.clip.length;
+            // Waits the impact clip's length before the rolling sound replaces it.
+            yield return new WaitForSeconds(this.audio.clip.length);
             this.audio.clip = rollingSound;
             this.audio.loop = true;
             this.audio.Play();

@@ -319,6 +319,7 @@ public class PlayerTests : GameTest {
 		Assert.Equal("95", bossTxt.text);
 		Click(mainCam, crate);
 		Assert.False(d.@base.renderer.enabled);
+		Assert.Equal("Untagged", crate.tag);
 		GameObject drop = GameObject.Find("HEALTH(Clone)");
 		Near(new Vector3(0, 1.05f, 5), drop.transform.position);
 		Click(mainCam, coin);

@@ -257,6 +257,8 @@ public class WorldTests : GameTest {
 		GameObject iceTrigger = Trigger("icicle trigger", 26);
 		Add<AudioSource>(iceTrigger);
 		Add<TriggerIceCycleDrop>(iceTrigger).iceStalactites = new[] { icicle };
+		GameObject raft = Box("floating platform", new Vector3(40, 2, 0), new Vector3(2, 0.5f, 2));
+		Add<PlatformFloating>(raft);
 		Load();
 		Frames(2);
 
@@ -281,6 +283,13 @@ public class WorldTests : GameTest {
 		MoveTo(30);
 		Run(3);
 		Assert.Equal(health - 10, ps.health);
+
+		// a floating platform tilted under the player eases back once the player leaves
+		MoveTo(40, 2.4f);
+		raft.transform.rotation = Quaternion.Euler(30, 0, 0);
+		MoveTo(44);
+		Run(1.5f);
+		Assert.True(raft.transform.rotation == Quaternion.identity);
 		Assert.Empty(Engine.Errors);
 	}
 
