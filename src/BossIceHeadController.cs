@@ -205,7 +205,7 @@ public class BossIceHeadController : MonoBehaviour
         }
         // Movement starts 0.5 s before the jump animation ends, so the lift overlaps its last half
         // second.
-        yield return new WaitForSeconds(animation.clip.length - 0.5f);
+        yield return new WaitForSeconds(animation["jumpUp"].length - 0.5f);
         
         // The landing spot is captured once, 5 units above the player, so the boss commits to
         // where the player stood.
@@ -269,8 +269,8 @@ public class BossIceHeadController : MonoBehaviour
             yield return null;
         }
         
-        // If the boss dies mid-spin, die() has already turned the collider off, so cleanup stops
-        // here.
+        // If the boss dies mid-spin, die() has already turned the collider and emitter off, so
+        // cleanup stops here.
         if(isDead) yield break;
         
         //return area to default
@@ -279,7 +279,7 @@ public class BossIceHeadController : MonoBehaviour
         
         //animation cone will be hided in the end of this anim
         animation.Play("mouthClose");
-        yield return new WaitForSeconds(animation.clip.length);
+        yield return new WaitForSeconds(animation["mouthClose"].length);
         switchReady = true; //start "idle()" or "laugh()" depended from "stateCounter"
     }
     
@@ -317,6 +317,7 @@ public class BossIceHeadController : MonoBehaviour
         isDead = true;
         
         snowBreathCollider.active = false;
+        snowBreathEmitter.emit = false;
         
         animation.Play("death");
         if(deathSound){

@@ -127,8 +127,8 @@ public void Update ()
 		}
 
 		// Turning toward the player is skipped while rolling so the rotation does not fight the
-		// rolling physics.
-		if(!isRolling)
+		// rolling physics, and while spinning so the spin is not undone.
+		if(!isRolling && !isSpinning)
 		{
 			FacePlayer(target.transform.position,attackRotateSpeed);
 		}
@@ -286,7 +286,7 @@ audioMain.Play();
 			yield return null;
 		}
 		switchReady=true;
-		audio.Stop();
+		audioMain.Stop();
 }
 
 public void spawnMinions()
@@ -538,6 +538,7 @@ public void OnCollisionEnter (Collision collisionInfo) {
 		if(canAttack)
 		{
 			collisionInfo.gameObject.SendMessage ("ApplyDamage", Random.Range(damageMin,damageMax));
+			resetAttackTimer();
 		}
 	}
 	else if(collisionInfo.gameObject.tag=="ground")

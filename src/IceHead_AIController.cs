@@ -60,11 +60,11 @@ public class IceHead_AIController : MonoBehaviour
 		gameState = gameStateObj.GetComponent("GAMESTATE") as GAMESTATE;		
 		audio.volume = GAMESTATE.SFXVOLUME;
 
+		// Halved before the first attack, so a marching enemy attacks at the reduced speed.
+		if(marching) attackSpeed /= 2;
+
 		while(!isDead)
 			yield return StartCoroutine(Attack());
-
-		// Reached only after the enemy is dead, since the loop above exits only on isDead.
-		if(marching) attackSpeed /= 2;
 	}
 	
 	public IEnumerator Attack ()
@@ -253,9 +253,9 @@ public class IceHead_AIController : MonoBehaviour
 		float	randTreasureCount = Random.Range(minTreasures, maxTreasures);
 		for(int i = 0 ; i < randTreasureCount ; i++) {
 			Vector3	randomItemLocation = itemLocation;
-			// Integer Random.Range excludes the upper bound, so each offset is only -1 or 0.
-			randomItemLocation.x += Random.Range(-1, 1);
-			randomItemLocation.z += Random.Range(-1, 1);
+			// Integer Random.Range excludes the upper bound, so each offset is -1, 0 or 1.
+			randomItemLocation.x += Random.Range(-1, 2);
+			randomItemLocation.z += Random.Range(-1, 2);
 			randomItemLocation.y = transform.position.y + .33f;
 			
 			Quaternion	randomRotation = Quaternion.Euler(0, Random.Range(0,360), 0);

@@ -49,8 +49,8 @@ public class MiniYetiAIController : MonoBehaviour
 		gameState = (GAMESTATE)gameStateObj.GetComponent("GAMESTATE") as GAMESTATE;
 		characterController = (CharacterController)(GetComponent(typeof(CharacterController))) as CharacterController;
 		audio.volume = GAMESTATE.SFXVOLUME;
-		// Attack loops forever and never returns, so this wait does not end. Code placed after it
-		// does not run.
+		// Attack loops until the mini-yeti is dead, so this wait ends with its death and the code
+		// after it runs only then.
 		while(!isDead)
 			yield return StartCoroutine(Attack());
 		if(marching)
@@ -63,7 +63,7 @@ public class MiniYetiAIController : MonoBehaviour
 		isAttacking = true;
 		float angle = 0;
 		float time = 0;
-		while(true)
+		while(!isDead)
 		{
 			time += Time.deltaTime;
 			// Turning is limited to attackRotateSpeed degrees per second. The full angle to the
@@ -172,9 +172,9 @@ public class MiniYetiAIController : MonoBehaviour
 		for(var i = 0; i < randTreasureCount; i++)
 		{
 			Vector3 randomItemLocation = itemLocation;
-			// The integer Range excludes the maximum, so this offset is only -1 or 0.
-			randomItemLocation.x += Random.Range(-1,1);
-			randomItemLocation.z += Random.Range(-1,1);
+			// The integer Range excludes the maximum, so this offset is -1, 0 or 1.
+			randomItemLocation.x += Random.Range(-1,2);
+			randomItemLocation.z += Random.Range(-1,2);
 			randomItemLocation.y = transform.position.y + .33f;
 			Quaternion randomRotation = Quaternion.Euler(0,Random.Range(0,360),0);
 			// Only the fifth item is health, so a health drop needs at least five items. The

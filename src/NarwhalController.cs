@@ -204,15 +204,15 @@ public class NarwhalController : UnityEngine.MonoBehaviour
 
     /// <summary>
     /// Each call raises bossSpeed by 7 permanently, so repeated re-setups make the chase stronger
-    /// each time. isDead is cleared only after setupBoss, and setupBoss returns early while isDead
-    /// is still true.
+    /// each time. isDead is cleared before setupBoss, so a dead boss is set up again at full
+    /// health.
     /// </summary>
     public virtual void reSetup()
     {
         if (isBOSS)
         {
-            setupBoss();
             isDead = false;
+            setupBoss();
             ((UnityEngine.Behaviour) shadow).enabled = true;
             bossSpeed += 7;
             ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).animation.Stop();
@@ -390,7 +390,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     public virtual void splashWater()
     {
         UnityEngine.GameObject splashInstance = ((UnityEngine.GameObject) UnityEngine.Object.Instantiate(waterSplash, ((UnityEngine.Component) this).transform.position, ((UnityEngine.Component) this).transform.rotation)) as UnityEngine.GameObject;
-        splashInstance.transform.rotation = new UnityEngine.Quaternion((float) 0, (float) 90, (float) 0, (float) 0);
+        splashInstance.transform.rotation = UnityEngine.Quaternion.Euler((float) 0, (float) 90, (float) 0);
     }
 
     /// <summary>

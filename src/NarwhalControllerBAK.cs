@@ -173,8 +173,8 @@ public class NarwhalControllerBAK : MonoBehaviour
 	public virtual void  splashWater()
 	{
 		GameObject instantiatedSplash = Instantiate(waterSplash, transform.position, transform.rotation) as GameObject;
-		// Sets a raw quaternion rather than Euler angles; the splash's own rotation is discarded.
-		instantiatedSplash.transform.rotation = new Quaternion(0, 90, 0, 0);
+		// Turns the splash 90 degrees about Y; the splash's own rotation is discarded.
+		instantiatedSplash.transform.rotation = Quaternion.Euler(0, 90, 0);
 	}
 
 	/// <summary>
@@ -197,7 +197,9 @@ public class NarwhalControllerBAK : MonoBehaviour
 		if (continousAttack && canAttack && isAttacking) {
 			animation.PlayQueued("idle");
 			yield return new WaitForSeconds(1);
-			redoAttack();
+			if (canAttack && isAttacking) {
+				redoAttack();
+			}
 		}
 	}
 

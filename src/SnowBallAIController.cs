@@ -232,6 +232,8 @@ public class SnowBallAIController : MonoBehaviour
 	
 	public virtual IEnumerator Die ()
 	{
+		if (isDead)
+			yield break;
 		// Marks death first so the Roll and Attack loops exit on their next frame.
 		isDead = true;
 		isAttacking = false;
@@ -252,8 +254,8 @@ public class SnowBallAIController : MonoBehaviour
 		float randTreasureCount = Random.Range (minTreasures, maxTreasures);
 		for (int i = 0; i < randTreasureCount; i++) {
 			Vector3 randomItemLocation = itemLocation;
-			randomItemLocation.x += Random.Range (-1, 1);
-			randomItemLocation.z += Random.Range (-1, 1);
+			randomItemLocation.x += Random.Range (-1, 2);
+			randomItemLocation.z += Random.Range (-1, 2);
 			randomItemLocation.y = transform.position.y + 0.33f;
 			//assign rotation of entire object to z axis randomly for variance
 			Quaternion randomRotation = Quaternion.Euler (0, Random.Range (0, 360), 0);

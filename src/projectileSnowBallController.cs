@@ -77,6 +77,7 @@ public class projectileSnowBallController : MonoBehaviour
             {
                 snowCrash.emit = true;
                 StartCoroutine(CleanUp());
+                hasHit = true;
             }
         }
     }

@@ -200,6 +200,8 @@ public class BossTests : GameTest {
 		EnterArena();
 		Click(cam, b);
 		Assert.Equal(95, boss.health);
+		Run(3.5f); // a second's laugh, then most of the spin, which turns the boss away from the player
+		Assert.True(Vector3.Dot(b.transform.forward, (player.transform.position - b.transform.position).normalized) < 0.9995f);
 		HitUntilDead(() => boss.applyDamage(-5), 0.55f);
 		Assert.False(b);
 		AssertLevelWon(2);
@@ -255,6 +257,56 @@ public class BossTests : GameTest {
 		HitUntilDead(() => boss.applyDamage(-5), 1f);
 		Assert.True(boss.isDead);
 		AssertLevelWon(3);
+	}
+
+	[Fact]
+	public void NarwhalKilledAsTheLevelResetsIsSetUpAgainAtFullHealth() {
+		BuildLevel(3, "_LEVELMANAGER");
+		NarwhalController boss = Narwhal("boss-narwhal", new Vector3(0, -0.5f, 8));
+		boss.target = player;
+		boss.healthController = bossBar;
+		boss.audioMain = boss.audio;
+		boss.bossMesh = boss.gameObject;
+		Add<MeshRenderer>(boss.gameObject);
+		boss.shadow = Add<Projector>(boss.gameObject);
+		boss.arenaLocations = new[] { boss.transform, boss.transform };
+		Load();
+		Frames(3);
+		boss.setupBoss();
+		for (int i = 0; i < 20; i++) { Run(1); boss.applyDamage(-5); }
+		Assert.True(boss.isDead);
+		boss.reSetup(); // as the level manager's reset after the player's death
+		Assert.False(boss.isDead);
+		Assert.Equal(100, boss.health);
+		Assert.Equal("100", bossTxt.text);
+	}
+
+	[Fact]
+	public void BackupNarwhalHitIntoHidingDuringItsAttackPauseStaysHidden() {
+		BuildLevel(3, "_LEVELMANAGER");
+		GameObject n = Anim("narwhal body", Anim("narwhal").transform);
+		Add<AudioSource>(n);
+		Add<MeshRenderer>(n);
+		NarwhalControllerBAK boss = Add<NarwhalControllerBAK>(n);
+		boss.target = player;
+		boss.healthController = bossBar;
+		boss.bossMesh = boss.horn = n;
+		boss.blastProjectile = Prefab("blast");
+		boss.arenaLocations = new[] { n.transform, n.transform };
+		Load();
+		Frames(3);
+		boss.setupBoss();
+		boss.applyDamage(-5);
+		Run(1);
+		boss.applyDamage(-5);
+		Run(1);
+		boss.StartCoroutine(boss.attack());
+		Run(1); // fired, now in the second's pause before the next pass
+		boss.applyDamage(-5); // the third hit: hides
+		Run(1);
+		Assert.True(n.animation["hide"].enabled);
+		Assert.False(n.animation["attackHornStart"].enabled);
+		Assert.Empty(Engine.Errors);
 	}
 
 	/// <summary>A mini boss as its level places it: the player touching it (the mini narwhal pulled in by the tongue) wins the level.</summary>

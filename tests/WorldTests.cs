@@ -205,8 +205,18 @@ public class WorldTests : GameTest {
 	[Fact]
 	public void AnIceHeadSpawnsInRangeBitesAndDiesWithPointsAndDrops() {
 		BuildLevel();
-		IceHeadSpawn(3);
+		IceHead_AIController ai = IceHeadSpawn(3).enemy.GetComponent<IceHead_AIController>();
 		IceHeadSpawn(60);
+		GameObject y = Obj("mini yeti");
+		y.transform.position = new Vector3(-6, 0.5f, 0);
+		Add<AudioSource>(y);
+		MiniYetiAIController yeti = Add<MiniYetiAIController>(y);
+		yeti.squeekSound = new AudioClip();
+		yeti.explodeSound = new AudioClip();
+		yeti.miniYetiExplostion = Add<ParticleEmitter>(y);
+		Add<MeshRenderer>(yeti.miniYetiMesh = Obj("yeti mesh", null, y.transform));
+		yeti.coinPrefab = ai.coinPrefab;
+		yeti.healthPrefab = ai.healthPrefab;
 		Load();
 		Frames(2);
 		Assert.Empty(Object.FindObjectsOfType(typeof(IceHead_AIController)));
@@ -221,6 +231,12 @@ public class WorldTests : GameTest {
 		Assert.Equal("SCORE 0100", scoreTxt.text);
 		Assert.NotNull(GameObject.Find("coin(Clone)"));
 		Assert.Empty(Object.FindObjectsOfType(typeof(IceHead_AIController)));
+
+		// a dead mini yeti squeaks no more, so its explosion sound is not cut off
+		yeti.applyDamage(5);
+		Frames(25);
+		Assert.Equal(200, ps.score);
+		Assert.Same(yeti.explodeSound, y.audio.clip);
 		Assert.Empty(Engine.Errors);
 	}
 
