@@ -11,12 +11,15 @@ public class CameraControllerCircle : MonoBehaviour {
 	public float orgDistanceFromCenter;
 	public float orgLookAhead;
 	public Vector3 orgPosition;
+	public float orgDamping;
 	public float damping = 6;
 	public bool isPaused;
 
 	// Use this for initialization
 	public virtual void Start (){
-		// These starting values are what arenaCameraInactive later eases back to.
+		// These starting values are what arenaCameraInactive later eases back to; damping is set
+		// back at once.
+		orgDamping = damping;
 		orgDistanceFromCenter = distanceFromCenter;
 		orgLookAhead = lookAhead;
 		orgPosition = transform.position;
@@ -94,12 +97,14 @@ public class CameraControllerCircle : MonoBehaviour {
 			i += Time.deltaTime;
 			distanceFromCenter = Mathf.Lerp(distanceFromCenter,newDistanceFromCenter,Time.deltaTime);
 			lookAhead = Mathf.Lerp(lookAhead,newLookAhead,Time.deltaTime);
+			transform.position = Vector3.Lerp(transform.position,newposition,Time.deltaTime);
 			yield return null;
 		}
 	}
 	
 	public virtual IEnumerator arenaCameraInactive(){
 		
+		damping = orgDamping;
 		
 		var newposition = orgPosition;
 		
@@ -111,6 +116,7 @@ public class CameraControllerCircle : MonoBehaviour {
 			i += Time.deltaTime;
 			distanceFromCenter = Mathf.Lerp(distanceFromCenter,newDistanceFromCenter,Time.deltaTime);
 			lookAhead = Mathf.Lerp(lookAhead,newLookAhead,Time.deltaTime);
+			transform.position = Vector3.Lerp(transform.position,newposition,Time.deltaTime);
 			yield return null;
 		}
 	}

@@ -45,16 +45,16 @@ public class GUI_LevelSelect_Screen : MonoBehaviour {
 			if (Physics.Raycast(theCamera.ScreenPointToRay(Input.mousePosition), out hit, 10)) {
 				theHitGO = hit.collider.gameObject;
 
-				// No unlock check here: a click on a locked button still starts loading its level.
+				// A click on a locked button does nothing; level 1 is always unlocked.
 				if(theHitGO == level1Btn){
 					StartCoroutine(loadGameLevel(1));
-				} else if (theHitGO == level2Btn) {
+				} else if (theHitGO == level2Btn && GAMESTATE.LEVEL2ACTIVE) {
 					StartCoroutine(loadGameLevel(2));
-				} else if (theHitGO == level3Btn) {
+				} else if (theHitGO == level3Btn && GAMESTATE.LEVEL3ACTIVE) {
 					StartCoroutine(loadGameLevel(3));
-				} else if (theHitGO == level4Btn) {
+				} else if (theHitGO == level4Btn && GAMESTATE.LEVEL4ACTIVE) {
 					StartCoroutine(loadGameLevel(4));
-				} else if (theHitGO == level5Btn) {
+				} else if (theHitGO == level5Btn && GAMESTATE.LEVEL6ACTIVE) {
 					StartCoroutine(loadGameLevel(5));
 				}
 			}

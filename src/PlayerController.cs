@@ -160,7 +160,7 @@ public class PlayerController : MonoBehaviour {
 		
 		// Idle is started only when no other player animation owns the body. This keeps it from
 		// cutting off the mouth-close or landing clips.
-		if(!isDead && !isSliding && !isJumping && !animation["idle"].enabled && !animation["mouthClose"].enabled && !animation["jumpDown"].enabled){
+		if(!isDead && !isSliding && !isJumping && !animation["idle"].enabled && !animation["mouthClose"].enabled && !animation["jumpDown"].enabled && !animation["jumpDownClose"].enabled){
 			animation.Play("idle"); 
 		}
 	}
@@ -314,8 +314,12 @@ public class PlayerController : MonoBehaviour {
 		else deActivatePowerUp("Gloves");
 		
 		// The goggles also come back when only the count is positive. That way a saved count still
-		// shows the goggles even when the flag was cleared.
-		if (GAMESTATE.PUISATOMIC == trueBool || GAMESTATE.PUGOGGLENUM > 0)activatePowerUp("Goggles");
+		// shows the goggles even when the flag was cleared. The count starts one below the saved
+		// one, as activating adds one.
+		if (GAMESTATE.PUISATOMIC == trueBool || GAMESTATE.PUGOGGLENUM > 0){
+			PUAtomicNum = GAMESTATE.PUGOGGLENUM - 1;
+			activatePowerUp("Goggles");
+		}
 		else deActivatePowerUp("Goggles");
 		
 		if (GAMESTATE.PUCANDOUBLEJUMP == trueBool)activatePowerUp("Shoes");
@@ -816,8 +820,8 @@ public class PlayerController : MonoBehaviour {
 		audio.Play(); 
 		
 		playerStatus.resetStats();
-		// Control is given back on resume even when it was taken away earlier.
-		isControllable = true;		
+		// Control is given back on resume, but not to a dead player.
+		isControllable = !isDead;		
 		
 		yield return new WaitForSeconds (0.1f);
 	}

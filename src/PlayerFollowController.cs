@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps this object at a fixed height and depth from the target, measured once from where both
-/// start in the scene.
+/// Keeps the listed objects at a fixed height and depth from the target, measured once from where
+/// this object and the target start in the scene.
 /// </summary>
 public class PlayerFollowController : MonoBehaviour {
 	public Transform target;
@@ -22,22 +22,22 @@ public class PlayerFollowController : MonoBehaviour {
 		foreach (GameObject follow in offsetObjects) {
 			// Position is rebuilt from the target each frame, so the offsets are applied once per
 			// frame rather than piling up.
-			transform.position = target.position;
-			float my = this.transform.position.y + yOffset;
-			transform.position = new Vector3(transform.position.x, my, transform.position.z);
+			follow.transform.position = target.position;
+			float my = follow.transform.position.y + yOffset;
+			follow.transform.position = new Vector3(follow.transform.position.x, my, follow.transform.position.z);
 			
-			float z = transform.localPosition.z + zOffset;
-			transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, z);
+			float z = follow.transform.position.z + zOffset;
+			follow.transform.position = new Vector3(follow.transform.position.x, follow.transform.position.y, z);
 		
 			//rotate with player
-			float newY = target.rotation.y;
-			transform.rotation = new Quaternion(transform.rotation.x, newY, transform.rotation.z, transform.rotation.w);
+			float newY = target.eulerAngles.y;
+			follow.transform.rotation = Quaternion.Euler(follow.transform.eulerAngles.x, newY, follow.transform.eulerAngles.z);
 		}
 		
 		foreach (GameObject follow in simpleFollowObjects) {
-			transform.position = target.position;
-			float my = this.transform.position.y + yOffset;
-			transform.position = new Vector3(transform.position.x, my, transform.position.z);
+			follow.transform.position = target.position;
+			float my = follow.transform.position.y + yOffset;
+			follow.transform.position = new Vector3(follow.transform.position.x, my, follow.transform.position.z);
 		}
 	}
 	

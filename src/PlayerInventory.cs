@@ -27,7 +27,7 @@ public class PlayerInventory : MonoBehaviour {
 	 	return playerInventory[(int)item];
 	 }
 	
-	void Main () {
+	void Awake () {
 		playerStatus = GetComponent(typeof(PlayerStatus)) as PlayerStatus;
 	}
 }

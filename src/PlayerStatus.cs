@@ -21,9 +21,8 @@ public class PlayerStatus : MonoBehaviour {
 
 	
 	void Start () {
-		// Each element's value is used as the index, so the achievement values must stay within
-		// the array length.
-		foreach(int index in playerAchievements) {
+		// Every element is cleared.
+		for(int index = 0; index < playerAchievements.Length; index++) {
 			playerAchievements[index] = 0;
 		}
 		playerController = GetComponent(typeof(PlayerController)) as PlayerController;

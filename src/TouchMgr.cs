@@ -90,24 +90,23 @@ public class TouchMgr : MonoBehaviour
 			// Began and Ended, so Moved and Stationary frames do nothing.
 			StartCoroutine(checkInput(touchPos[num2], touchPhase[num2]));
 		}
-		if (Input.GetKeyDown(KeyCode.Space) && playerController.isControllable)
+		if (Input.GetKeyDown(KeyCode.Space) && (bool)playerController && playerController.isControllable)
 		{
 			playerController.jump();
 		}
-		if (Input.GetKeyUp(KeyCode.Space) && playerController.isControllable)
+		if (Input.GetKeyUp(KeyCode.Space) && (bool)playerController && playerController.isControllable)
 		{
 			playerController.jumpBtnReleased();
 		}
-		if (Input.GetMouseButtonDown(1) && playerController.isControllable)
+		if (Input.GetMouseButtonDown(1) && (bool)playerController && playerController.isControllable)
 		{
 			playerController.jump();
 		}
-		if (Input.GetMouseButtonUp(1) && playerController.isControllable)
+		if (Input.GetMouseButtonUp(1) && (bool)playerController && playerController.isControllable)
 		{
-			// Releasing the right mouse button calls jump again, not jumpBtnReleased.
-			playerController.jump();
+			playerController.jumpBtnReleased();
 		}
-		if (Input.GetKeyDown(KeyCode.B) && playerController.isControllable && playerController.PUisAtomic)
+		if (Input.GetKeyDown(KeyCode.B) && (bool)playerController && playerController.isControllable && playerController.PUisAtomic)
 		{
 			playerController.StartCoroutine(playerController.attachBomb());
 		}
@@ -328,11 +327,10 @@ public class TouchMgr : MonoBehaviour
                 {
                     float distance = Vector3.Distance(playerObject.position, playerController.targetPoint);
                     // Ground taps farther than maximumTouchOnGround are pulled in to a point
-                    // straight ahead. That point uses a fixed 15, not the field, so the two only
-                    // match at the default.
+                    // straight ahead at that distance.
                     if (distance > maximumTouchOnGround)
                     {
-                        playerController.targetPoint = playerObject.position + playerObject.forward * 15f;
+                        playerController.targetPoint = playerObject.position + playerObject.forward * maximumTouchOnGround;
                     }
                     playerController.toungeOut();
                     // The target height is set from this manager's own y plus 1, not from the hit

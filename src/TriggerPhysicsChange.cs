@@ -14,10 +14,12 @@ public class TriggerPhysicsChange : MonoBehaviour{
 	
 	
 	/// <summary>
-	/// Every entry doubles jump power and speed again, so two entries give four times the values,
-	/// while drag and mass are simply set.
+	/// Every entry of the player doubles jump power and speed again, so two entries give four times
+	/// the values, while drag and mass are simply set. Other objects entering change nothing.
 	/// </summary>
-	public virtual void  OnTriggerEnter (){
+	public virtual void  OnTriggerEnter (Collider other){
+		if(other.gameObject.tag != "Player")
+			return;
 		playerController = GameObject.FindWithTag("Player").GetComponent(typeof(PlayerController)) as PlayerController;
 		playerController.jumpPower *= 2;
 		playerController.speed *= 2;

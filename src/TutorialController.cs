@@ -33,6 +33,7 @@ public class TutorialController : MonoBehaviour {
 	
 	public virtual void Start () {
 		bgMusic theMusic = FindObjectOfType(typeof(bgMusic)) as bgMusic;
+		tutorialMusic = FindObjectOfType(typeof(tutorialMusicController)) as tutorialMusicController;
 		screenController = FindObjectOfType(typeof(ScreenManager)) as ScreenManager;
 		// Polls once a second, starting after one second. Only lessons with collectables are
 		// polled.

@@ -41,7 +41,8 @@ public class bgMusic : MonoBehaviour{
 	
 	
 	public virtual void  playTitleScreen (){
-		// Each play method restarts only when the clip changes, so music carries on across levels.
+		// Each music play method restarts only when the clip changes, so music carries on across
+		// levels; the win and tally sounds always start.
 		if(audio.clip != titleMusic)
 		{
 			audio.clip = titleMusic;
@@ -80,8 +81,8 @@ public class bgMusic : MonoBehaviour{
 	public virtual IEnumerator  playWin (){
 		if(audio.clip != winSound)
 			audio.clip = winSound;
-		// Waits for the win clip length minus 0.25 s and then moves to the tally sound. It doesn't
-		// call Play, so the win clip sounds only when audio was already playing.
+		audio.Play();
+		// Waits for the win clip length minus 0.25 s and then moves to the tally sound.
 		yield return new WaitForSeconds (audio.clip.length - 0.25f);
 		playTallyScreen();
 	}

@@ -131,6 +131,9 @@ public class MenuTests : GameTest {
 		Assert.Equal("Best Time: 02:05", Text(1, "Time txt"));
 		Assert.Equal("Best Time: 00:00", Text(2, "Time txt"));
 		Assert.Equal("", Text(3, "Time txt"));
+		Click(cam, btns[3]); // locked
+		Assert.Null(NextScene(1));
+		Assert.Equal(2, GAMESTATE.CURRENTLEVEL);
 		Click(cam, btns[2]);
 		Assert.Equal("IceBergs", NextScene());
 		Assert.Equal(2, GAMESTATE.CURRENTLEVEL);

@@ -363,7 +363,10 @@ public class PlayerTests : GameTest {
 
 	[Fact]
 	public void PowerUpsSwitchOnWithTheirLookAndGlovesPullNearCoins() {
+		GAMESTATE.PUGOGGLENUM = 3; // saved by an earlier level
 		BuildLevel(new Vector3(0, 0.5f, 0));
+		Assert.Equal("3", bombTxt.text);
+		Assert.Equal(3, GAMESTATE.PUGOGGLENUM);
 		Assert.False(cape.active);
 		Assert.False(glovesIcon.active);
 		Assert.Equal(0, looks[3].color.a);

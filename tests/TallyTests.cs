@@ -116,7 +116,9 @@ public class TallyTests : GameTest {
 		Assert.True(tally.awardScore.active);
 		Assert.True(tally.awardTime.active);
 		Assert.Equal(100, GAMESTATE.HEALTH);
-		Assert.Equal(tallySound, ((bgMusic)UnityEngine.Object.FindObjectOfType(typeof(bgMusic))).audio.clip);
+		bgMusic music = (bgMusic)UnityEngine.Object.FindObjectOfType(typeof(bgMusic));
+		Assert.Equal(tallySound, music.audio.clip);
+		Assert.Equal(new[] { music.winSound, tallySound }, music.audio.played);
 		Assert.Equal("NextLevel", Loads(() => Click(gui, nextBtn)));
 		Assert.Equal(2250, PlayerPrefs.GetFloat("LEVEL1HIGHSCORE"));
 		Assert.Equal(10, PlayerPrefs.GetFloat("LEVEL1TIME"), 0);
@@ -258,6 +260,9 @@ public class TallyTests : GameTest {
 		// 0: the start button, on a screen without the player
 		Lesson(0);
 		touch.guiOnly = true;
+		GameObject tunes = Obj("tutorialMusic");
+		Add<AudioSource>(tunes);
+		tutorialMusicController tutorialMusic = Add<tutorialMusicController>(tunes);
 		GameObject start = Button("tutorial:start", "tutorial-start", -3);
 		Load();
 		Frames(2);
@@ -323,6 +328,13 @@ public class TallyTests : GameTest {
 		Load();
 		Frames(2);
 		Assert.Equal("NextLevel", Loads(() => Click(gui, finish)));
+
+		// the tutorial's end: Complete silences the tutorial music and loads NextLevel
+		TutorialController end = Lesson(7);
+		Load();
+		Frames(2);
+		Assert.Equal("NextLevel", Loads(() => end.StartCoroutine(end.Complete())));
+		Assert.Equal(0, tutorialMusic.audio.volume);
 		Assert.Empty(Engine.Errors);
 	}
 }

@@ -257,6 +257,8 @@ public class WorldTests : GameTest {
 		GameObject iceTrigger = Trigger("icicle trigger", 26);
 		Add<AudioSource>(iceTrigger);
 		Add<TriggerIceCycleDrop>(iceTrigger).iceStalactites = new[] { icicle };
+		Add<TriggerPhysicsChange>(Trigger("physics zone", 50));
+		Add<Rigidbody>(Box("falling block", new Vector3(50, 6, 0), Vector3.one));
 		Load();
 		Frames(2);
 
@@ -281,6 +283,11 @@ public class WorldTests : GameTest {
 		MoveTo(30);
 		Run(3);
 		Assert.Equal(health - 10, ps.health);
+
+		// the block fell through the physics zone without a change; the frog's entry doubles the jump
+		Assert.Equal(10, pc.jumpPower);
+		MoveTo(50);
+		Assert.Equal(20, pc.jumpPower);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -294,6 +301,21 @@ public class WorldTests : GameTest {
 		stop.coupledTrigger = go;
 		go.coupledTrigger = stop;
 		go.isActive = false;
+		GameObject pivot = Obj("camera pivot");
+		pivot.transform.position = new Vector3(0, 0, 100);
+		GameObject arenaCam = Obj("arena camera", null, pivot.transform);
+		arenaCam.transform.position = new Vector3(0, 3, 195);
+		CameraControllerCircle circle = Add<CameraControllerCircle>(arenaCam);
+		circle.cameraPivot = pivot.transform;
+		circle.target = Obj("arena centre").transform;
+		circle.target.position = new Vector3(0, 0, 120);
+		GameObject rig = Obj("follow rig");
+		rig.transform.position = new Vector3(0, 2.5f, -3);
+		PlayerFollowController follow = Add<PlayerFollowController>(rig);
+		follow.target = pc.transform;
+		GameObject shade = Obj("shade"), mark = Obj("mark");
+		follow.offsetObjects = new[] { shade };
+		follow.simpleFollowObjects = new[] { mark };
 		Load();
 		Frames(2);
 
@@ -310,6 +332,21 @@ public class WorldTests : GameTest {
 		MoveTo(20);
 		Assert.True(stop.isActive);
 		Assert.Equal(20, cam.transform.position.x, 3);
+
+		// the arena camera eases back to where it started, with its damping
+		circle.StartCoroutine(circle.arenaCameraActive());
+		Run(6);
+		circle.StartCoroutine(circle.arenaCameraInactive());
+		Run(6);
+		Assert.Equal(6, circle.damping);
+		Assert.InRange(arenaCam.transform.position.y, 2.9f, 3.1f);
+
+		// followers keep the rig's height and depth from the frog and turn with it
+		pc.transform.rotation = Quaternion.Euler(0, 135, 0);
+		MoveTo(25);
+		Assert.True(Vector3.Distance(pc.transform.position + new Vector3(0, 2, -3), shade.transform.position) < 0.01f);
+		Assert.Equal(135, shade.transform.eulerAngles.y, 1);
+		Assert.True(Vector3.Distance(pc.transform.position + new Vector3(0, 2, 0), mark.transform.position) < 0.01f);
 		Assert.Empty(Engine.Errors);
 	}
 }
