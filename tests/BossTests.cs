@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 15-17: the bosses of levels 1-3, from the arena trigger to the level won.</summary>
+/// <summary>The bosses of levels 1-3, from the arena trigger to the level won.</summary>
 public class BossTests : GameTest {
 	GameObject player, prefabs;
 	PlayerStatus status;

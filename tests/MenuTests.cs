@@ -31,7 +31,7 @@ public class MenuTests : GameTest {
 		Input.mousePosition = new Vector3(v.x * Screen.width, v.y * Screen.height, 0);
 	}
 
-	// --- job 2: sound settings ---
+	// --- sound settings ---
 
 	[Fact]
 	public void SliderDragAndSoundToggleSetVolumes() {
@@ -78,7 +78,7 @@ public class MenuTests : GameTest {
 		Assert.Empty(Engine.Errors);
 	}
 
-	// --- job 3: level select and menus ---
+	// --- level select and menus ---
 
 	GUI_LevelSelect_Screen select;
 	GameObject[] btns = new GameObject[6];
@@ -189,7 +189,7 @@ public class MenuTests : GameTest {
 		Assert.Empty(Engine.Errors);
 	}
 
-	// --- job 4: boss intro ---
+	// --- boss intro ---
 
 	[Fact]
 	public void BossIntroShowsTheLevelsBossAndPlayLoadsTheLevel() {
@@ -233,7 +233,7 @@ public class MenuTests : GameTest {
 		Assert.Empty(Engine.Errors);
 	}
 
-	// --- job 24: saved progress ---
+	// --- saved progress ---
 
 	static Dictionary<FieldInfo, object> Statics() {
 		Dictionary<FieldInfo, object> d = new Dictionary<FieldInfo, object>();

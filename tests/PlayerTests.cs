@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 5, 6 and 7: moving the frog, its tongue attacks, pickups and the HUD.</summary>
+/// <summary>Moving the frog, its tongue attacks, pickups and the HUD.</summary>
 public class PlayerTests : GameTest {
 	protected GameObject player, ground, toungeTarget, jumpBtn, stats, score, pauseBtn, cape, capeIcon, glovesIcon, gogglesIcon;
 	protected PlayerController pc;

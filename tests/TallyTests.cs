@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 21-23: winning a level and the tally, the credits, the tutorial.</summary>
+/// <summary>Winning a level and the tally, the credits, the tutorial.</summary>
 public class TallyTests : GameTest {
 	Camera gui;
 	GAMESTATE gs;
