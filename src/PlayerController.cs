@@ -170,15 +170,13 @@ public class PlayerController : MonoBehaviour {
 	// UPDATE 
 	//--------------------------	
 	public void groundCheck(){
-		bool remapYbool = true; //To remap y
-		
 		if(!isFlying){
 			RaycastHit hit;
 			// A downward ray of half a unit counts as touching ground. Landing is only started
 			// when vertical speed is near zero and the jump-up clip is still playing.
 			if (Physics.Raycast (transform.position, -transform.up, out hit, 0.5f)) {
 				if (rigidbody.velocity.y < 0.5f){
-					if(rigidbody.velocity.y > -0.5f && animation["jumpUp"].enabled == remapYbool)
+					if(rigidbody.velocity.y > -0.5f && animation["jumpUp"].enabled)
 						StartCoroutine(jumpDown()); 	
 				}			
 			}		
@@ -305,24 +303,22 @@ public class PlayerController : MonoBehaviour {
 	//--------------------------	
 	//Simply look at object state and activate PU 
 	public void getPowerUpsFromGameState(){
-		bool trueBool = true; 
-		
-		if (GAMESTATE.PUCANFLY == trueBool)activatePowerUp("Cape");
+		if (GAMESTATE.PUCANFLY)activatePowerUp("Cape");
 		else deActivatePowerUp("Cape");
 		
-		if (GAMESTATE.PUISMAGNETIC == trueBool)activatePowerUp("Gloves");
+		if (GAMESTATE.PUISMAGNETIC)activatePowerUp("Gloves");
 		else deActivatePowerUp("Gloves");
 		
 		// The goggles also come back when only the count is positive. That way a saved count still
 		// shows the goggles even when the flag was cleared. The count starts one below the saved
 		// one, as activating adds one.
-		if (GAMESTATE.PUISATOMIC == trueBool || GAMESTATE.PUGOGGLENUM > 0){
+		if (GAMESTATE.PUISATOMIC || GAMESTATE.PUGOGGLENUM > 0){
 			PUAtomicNum = GAMESTATE.PUGOGGLENUM - 1;
 			activatePowerUp("Goggles");
 		}
 		else deActivatePowerUp("Goggles");
 		
-		if (GAMESTATE.PUCANDOUBLEJUMP == trueBool)activatePowerUp("Shoes");
+		if (GAMESTATE.PUCANDOUBLEJUMP)activatePowerUp("Shoes");
 		else deActivatePowerUp("Shoes");
 		
 	}
