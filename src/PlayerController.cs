@@ -199,28 +199,25 @@ public class PlayerController : MonoBehaviour {
 				break;
 			case "Shoes":
 				PUcanDoubleJump = true;
-				int a = 1;
-				Color materialAlpha = PUmaterialShoes.color;
-				materialAlpha.a = a;
-				PUmaterialShoes.color = materialAlpha;
+				Color shoesColor = PUmaterialShoes.color;
+				shoesColor.a = 1;
+				PUmaterialShoes.color = shoesColor;
 				GAMESTATE.PUCANDOUBLEJUMP = true;
 				break;
 			case "Goggles":
 				PUisAtomic = true;
 				PUAtomicNum++;
-				int b = 1;
-				Color materialAlpha2 = PUmaterialGoggles.color;
-				materialAlpha2.a = b;
-				PUmaterialGoggles.color = materialAlpha2;
+				Color gogglesColor = PUmaterialGoggles.color;
+				gogglesColor.a = 1;
+				PUmaterialGoggles.color = gogglesColor;
 				GAMESTATE.PUISATOMIC = true;
 				GAMESTATE.PUGOGGLENUM = PUAtomicNum;
 				break;
 			case "Gloves":
 				PUisMagnetic = true;
-				int c = 1;
-				Color materialAlpha3 = PUmaterialGloves.color;
-				materialAlpha3.a = c;
-				PUmaterialGloves.color = materialAlpha3;
+				Color glovesColor = PUmaterialGloves.color;
+				glovesColor.a = 1;
+				PUmaterialGloves.color = glovesColor;
 				GAMESTATE.PUISMAGNETIC = true;
 				break;
 		}
@@ -239,10 +236,9 @@ public class PlayerController : MonoBehaviour {
 			case "Goggles":
 				PUAtomicNum = 0; 
 				PUisAtomic = false;
-				int c = 0;
-				Color materialAlpha3 = PUmaterialGoggles.color;
-				materialAlpha3.a = c;
-				PUmaterialGoggles.color = materialAlpha3;
+				Color gogglesColor = PUmaterialGoggles.color;
+				gogglesColor.a = 0;
+				PUmaterialGoggles.color = gogglesColor;
 				GAMESTATE.PUISATOMIC = false;
 				GAMESTATE.PUGOGGLENUM = PUAtomicNum;
 				break;
@@ -262,10 +258,9 @@ public class PlayerController : MonoBehaviour {
 					break;
 				case "Shoes":
 					PUcanDoubleJump = false;
-					int a = 0;
-					Color materialAlpha = PUmaterialShoes.color;
-					materialAlpha.a = a;
-					PUmaterialShoes.color = materialAlpha;
+					Color shoesColor = PUmaterialShoes.color;
+					shoesColor.a = 0;
+					PUmaterialShoes.color = shoesColor;
 					GAMESTATE.PUCANDOUBLEJUMP = false;
 					break;
 					
@@ -274,10 +269,9 @@ public class PlayerController : MonoBehaviour {
 					// dropped below 1, while the count is always copied back to GAMESTATE.
 					if(PUAtomicNum < 1){
 						PUisAtomic = false;
-						int b = 0;
-						Color materialAlpha2 = PUmaterialGoggles.color;
-						materialAlpha2.a = b;
-						PUmaterialGoggles.color = materialAlpha2;
+						Color gogglesColor = PUmaterialGoggles.color;
+						gogglesColor.a = 0;
+						PUmaterialGoggles.color = gogglesColor;
 						GAMESTATE.PUISATOMIC = false;
 						PUAtomicNum = 0; 
 					}
@@ -287,10 +281,9 @@ public class PlayerController : MonoBehaviour {
 					break;
 				case "Gloves":
 					PUisMagnetic = false;
-					int c = 0;
-					Color materialAlpha3 = PUmaterialGloves.color;
-					materialAlpha3.a = c;
-					PUmaterialGloves.color = materialAlpha3;
+					Color glovesColor = PUmaterialGloves.color;
+					glovesColor.a = 0;
+					PUmaterialGloves.color = glovesColor;
 					GAMESTATE.PUISMAGNETIC = false;
 					break;
 			}
