@@ -722,14 +722,14 @@ public class PlayerController : MonoBehaviour {
 		gameState.savePlayerPrefs(); 
 		
 		//Load Level Name Level
-		int tempLevel = GAMESTATE.CURRENTLEVEL;
+		int currentLevel = GAMESTATE.CURRENTLEVEL;
 		
 		// Every level number from 1 to 5 reloads the same scene. Any other value loads nothing.
-		if(tempLevel == 1) Application.LoadLevel("LEVEL_1"); 
-		else if(tempLevel == 2) Application.LoadLevel("LEVEL_1"); 
-		else if(tempLevel == 3) Application.LoadLevel("LEVEL_1"); 
-		else if(tempLevel == 4) Application.LoadLevel("LEVEL_1"); 
-		if(tempLevel == 5) Application.LoadLevel("LEVEL_1"); 
+		if(currentLevel == 1) Application.LoadLevel("LEVEL_1"); 
+		else if(currentLevel == 2) Application.LoadLevel("LEVEL_1"); 
+		else if(currentLevel == 3) Application.LoadLevel("LEVEL_1"); 
+		else if(currentLevel == 4) Application.LoadLevel("LEVEL_1"); 
+		if(currentLevel == 5) Application.LoadLevel("LEVEL_1"); 
 	}
 	
 	public void loadLevelSelect(){
