@@ -18,26 +18,24 @@ public class PowerUpsGuiController : MonoBehaviour {
 	
 	public void UpdateGUI () {
 		// Sets each icon to match its power-up flag; call this after any power-up changes.
-		bool yes = true;
-		
 		if(!playerController) return;
 		
-		if(playerController.PUcanFly == yes)
+		if(playerController.PUcanFly)
 			capeIcon.active = true;
 		else
 			capeIcon.active = false;
 		
-		if(playerController.PUcanDoubleJump == yes)
+		if(playerController.PUcanDoubleJump)
 			shoesIcon.active = true;
 		else
 			shoesIcon.active = false;
 		
-		if(playerController.PUisMagnetic == yes)
+		if(playerController.PUisMagnetic)
 			glovesIcon.active = true;
 		else
 			glovesIcon.active = false;
 		
-		if(playerController.PUisAtomic == yes) {
+		if(playerController.PUisAtomic) {
 			gogglesIcon.active = true;
 			// The goggles icon shows how many atomic uses are left; the text is cleared when
 			// inactive.
