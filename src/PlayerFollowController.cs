@@ -23,8 +23,8 @@ public class PlayerFollowController : MonoBehaviour {
 			// Position is rebuilt from the target each frame, so the offsets are applied once per
 			// frame rather than piling up.
 			follow.transform.position = target.position;
-			float my = follow.transform.position.y + yOffset;
-			follow.transform.position = new Vector3(follow.transform.position.x, my, follow.transform.position.z);
+			float y = follow.transform.position.y + yOffset;
+			follow.transform.position = new Vector3(follow.transform.position.x, y, follow.transform.position.z);
 			
 			float z = follow.transform.position.z + zOffset;
 			follow.transform.position = new Vector3(follow.transform.position.x, follow.transform.position.y, z);
@@ -36,8 +36,8 @@ public class PlayerFollowController : MonoBehaviour {
 		
 		foreach (GameObject follow in simpleFollowObjects) {
 			follow.transform.position = target.position;
-			float my = follow.transform.position.y + yOffset;
-			follow.transform.position = new Vector3(follow.transform.position.x, my, follow.transform.position.z);
+			float y = follow.transform.position.y + yOffset;
+			follow.transform.position = new Vector3(follow.transform.position.x, y, follow.transform.position.z);
 		}
 	}
 	
