@@ -17,9 +17,8 @@ public class SliderController : MonoBehaviour
 	public virtual void Awake ()
 	{
 		//Get a reference to the game state.
-		GameObject GO = GameObject.Find ("__GAMESTATE");
-		GAMESTATE g = GO.GetComponent (typeof (GAMESTATE)) as GAMESTATE;
-		gameState = g;
+		GameObject gameStateObject = GameObject.Find ("__GAMESTATE");
+		gameState = gameStateObject.GetComponent (typeof (GAMESTATE)) as GAMESTATE;
 		//Find the child objects.
 		thumb = transform.Find ("slider thumb");
 		colorBar = transform.Find ("slider color");
