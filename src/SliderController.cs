@@ -102,32 +102,28 @@ public class SliderController : MonoBehaviour
 
 	public virtual void updatePosition (float newPosition)
 	{
-		float positionFixed = newPosition;
-		Vector3 temp = thumb.position;
-		temp.x = positionFixed;
-		thumb.position = temp;
+		Vector3 thumbPosition = thumb.position;
+		thumbPosition.x = newPosition;
+		thumb.position = thumbPosition;
 		// Clamp after moving in world space, because the 0..5 limits hold in the slider's local
 		// space.
 		if (thumb.localPosition.x < 0) {//slider stop point on left >= 0.
-			int intTempLeft = 0;
-			Vector3 tempY = thumb.localPosition;
-			tempY.x = intTempLeft;
-			thumb.localPosition = tempY;
+			Vector3 localPosition = thumb.localPosition;
+			localPosition.x = 0;
+			thumb.localPosition = localPosition;
 		}
 		if (thumb.localPosition.x > 5) {//slider stop point on right <= 5.
-			int intTempRight = 5;
-			Vector3 tempY = thumb.localPosition;
-			tempY.x = intTempRight;
-			thumb.localPosition = tempY;
+			Vector3 localPosition = thumb.localPosition;
+			localPosition.x = 5;
+			thumb.localPosition = localPosition;
 		}
 	}
 
 	public virtual void setStartPosition (float newPosition)
 	{
-		float positionFixed = newPosition;
-		Vector3 temp = thumb.localPosition;
-		temp.x = positionFixed;
-		thumb.localPosition = temp;
+		Vector3 localPosition = thumb.localPosition;
+		localPosition.x = newPosition;
+		thumb.localPosition = localPosition;
 	}
 
 	public virtual void updateColor (float amount)
