@@ -81,19 +81,19 @@ public class SliderController : MonoBehaviour
 
 	public virtual void setSliderValue ()
 	{
-		float v = 0;
+		float volume = 0;
 		switch (sliderType.ToString()) {
 		case "MUSIC_VOLUME":
-				v = GAMESTATE.MUSICVOLUME;
+				volume = GAMESTATE.MUSICVOLUME;
 				break;
 		case "SOUND_VOLUME":
-				v = GAMESTATE.SFXVOLUME;
+				volume = GAMESTATE.SFXVOLUME;
 				break;
 		}
 		// Inverse of the drag mapping: a volume of 0.4 puts the thumb at local x 2.0.
-		setStartPosition (v * 5); //slider position is equal to the volume * 5.
-		updateColor (v);
-		updateVolume (v);
+		setStartPosition (volume * 5); //slider position is equal to the volume * 5.
+		updateColor (volume);
+		updateVolume (volume);
 	}
 
 	public virtual void Main ()
