@@ -55,8 +55,8 @@ public class SnowBallAIController : MonoBehaviour
 		if (!target)
 			target = GameObject.FindWithTag ("Player").transform;
 		playerStatus = target.GetComponent ("PlayerStatus") as PlayerStatus;
-		GameObject __GAMESTATE = GameObject.Find("__GAMESTATE");
-			gameState = __GAMESTATE.GetComponent(typeof(GAMESTATE)) as GAMESTATE;		
+		GameObject gameStateObject = GameObject.Find("__GAMESTATE");
+			gameState = gameStateObject.GetComponent(typeof(GAMESTATE)) as GAMESTATE;		
 		audio.volume = GAMESTATE.SFXVOLUME;
 		// A one second delay before the enemy starts rolling or attacking.
 		yield return new WaitForSeconds(1);
@@ -146,8 +146,8 @@ public class SnowBallAIController : MonoBehaviour
 
 	public virtual IEnumerator throwSnowBall ()
 	{
-		Vector2 temp = new Vector2 (.262f, 0);
-		snowballMesh.renderer.materials [0].mainTextureOffset = temp;
+		Vector2 textureOffset = new Vector2 (.262f, 0);
+		snowballMesh.renderer.materials [0].mainTextureOffset = textureOffset;
 		
 		// Throw speed scales with distance, so farther targets get a stronger arc; at 4 units with
 		// the defaults the local velocity is (0, 8, 20).
@@ -173,8 +173,8 @@ public class SnowBallAIController : MonoBehaviour
 		ignoreCollision (instantiatedProjectile.collider, "enemyCollisionWall");
 
 		yield return new WaitForSeconds(.5f);
-		temp = new Vector2 (0, 0);
-		snowballMesh.renderer.materials [0].mainTextureOffset = temp;		
+		textureOffset = new Vector2 (0, 0);
+		snowballMesh.renderer.materials [0].mainTextureOffset = textureOffset;		
 		yield return new WaitForSeconds(1);
 		// After the throw and a one second pause, the enemy goes back to rolling.
 		isAttacking = false;
@@ -183,12 +183,12 @@ public class SnowBallAIController : MonoBehaviour
 	
 	public virtual void ignoreCollision (Collider objectMain, string tag)
 	{
-		GameObject[] objygObj;
-		objygObj = GameObject.FindGameObjectsWithTag (tag);
+		GameObject[] obstacles;
+		obstacles = GameObject.FindGameObjectsWithTag (tag);
 
-		foreach (GameObject uaa in objygObj)
-			if (uaa.GetComponent ("Collider") && (uaa != this.gameObject)) {
-				Physics.IgnoreCollision (objectMain, uaa.collider);				
+		foreach (GameObject obstacle in obstacles)
+			if (obstacle.GetComponent ("Collider") && (obstacle != this.gameObject)) {
+				Physics.IgnoreCollision (objectMain, obstacle.collider);				
 			}
 
 	}	
