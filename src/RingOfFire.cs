@@ -45,7 +45,7 @@ public class RingOfFire : MonoBehaviour {
 		while(isActive) {
 			moveOffest += moveAmount;
 			// Wraps the UV offset to keep it in 0..1 and stop the value drifting upward.
-			if(moveOffest >(float)1)
+			if(moveOffest >1)
 				moveOffest = 0;
 			Vector2 offset = new Vector2(moveOffest, moveOffest);
 			renderer.material.SetTextureOffset ("_MainTex", offset);

@@ -238,7 +238,7 @@ public class SnowBallAIController : MonoBehaviour
 		isDead = true;
 		isAttacking = false;
 		//Disable the collider
-		((Collider)((transform.root.gameObject).GetComponent<Collider> ())).enabled = false;
+		transform.root.gameObject.GetComponent<Collider> ().enabled = false;
 		Destroy (rigidbody);
 		transform.eulerAngles = new Vector3 (0, 0, 0);
 		snowBallContainer.transform.eulerAngles = new Vector3 (0, 0, 0);

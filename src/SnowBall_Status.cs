@@ -39,7 +39,7 @@ public class SnowBall_Status : MonoBehaviour {
 	
 	public virtual void Die (){
 		
-		Destroy((SnowBallAIController)gameObject.GetComponent(typeof(SnowBallAIController)));
+		Destroy(gameObject.GetComponent(typeof(SnowBallAIController)));
 		Destroy(gameObject);
 	}
 	

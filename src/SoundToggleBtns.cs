@@ -93,7 +93,7 @@ public class SoundToggleBtns : MonoBehaviour {
 	public virtual void setAudioVolume(){
 		// Every audio source gets the effects volume, including the music sources, which are
 		// overwritten next.
-		AudioSource[] allSounds = ((System.Object)FindObjectsOfType(typeof(AudioSource))) as AudioSource[];
+		AudioSource[] allSounds = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
 		foreach(AudioSource sound in allSounds) {
 				sound.audio.volume = GAMESTATE.SFXVOLUME;
 		}
