@@ -176,9 +176,9 @@ public class RollingRock : MonoBehaviour
 
             float tossPower = Random.Range(minPower, maxPower);
             // add some randonness to x & z, then launch
-            float RR = Random.Range(-tossPower / 2, tossPower / 2);
+            float sidePower = Random.Range(-tossPower / 2, tossPower / 2);
             fragInstance.rigidbody.AddForce(
-                new Vector3(RR, tossPower, RR)
+                new Vector3(sidePower, tossPower, sidePower)
                 , ForceMode.Impulse);
 
             // fade away
@@ -196,7 +196,7 @@ public class RollingRock : MonoBehaviour
         // The heart spawns 0.6 units below the rock centre.
         startPos.y -= 0.6f;
 
-        GameObject projectileInstance = Instantiate(health, startPos, Quaternion.identity) as GameObject; 
+        GameObject heartInstance = Instantiate(health, startPos, Quaternion.identity) as GameObject; 
     }
 
     public IEnumerator fadeOut(GameObject theObject)
@@ -233,8 +233,8 @@ public class RollingRock : MonoBehaviour
         if (collisionInfo.gameObject.tag == "ground" && isBomb == true)
         {
             // Integer Range gives 0 to 9, so only 9 passes; about a one in ten chance of a heart.
-            float rrBonus = Random.Range(0, 10);
-            if (rrBonus > 8)
+            float bonusRoll = Random.Range(0, 10);
+            if (bonusRoll > 8)
                 destroy();
             else
                 destroy(false);
@@ -268,9 +268,9 @@ public class RollingRock : MonoBehaviour
     public void addShadow()
     {
         RaycastHit hit = new RaycastHit();
-        Vector3 PointToDown = target.TransformDirection(-Vector3.up);
+        Vector3 downDirection = target.TransformDirection(-Vector3.up);
         Vector3 newForward = target.forward;
-        bool result = Physics.Raycast(target.position, PointToDown, out hit, 100);
+        bool result = Physics.Raycast(target.position, downDirection, out hit, 100);
         if (result)
         {
             // Removes the normal component of forward so the shadow lies flat on sloped ground
