@@ -162,8 +162,7 @@ public class RollingRock : MonoBehaviour
 
     public IEnumerator launchFragments()
     {
-        int max = 4;
-        for (int i = 0; i < max; i++)
+        for (int i = 0; i < 4; i++)
         {
             // create
             Vector3 randomItemLocation = itemLocation;
