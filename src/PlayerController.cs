@@ -170,15 +170,13 @@ public class PlayerController : MonoBehaviour {
 	// UPDATE 
 	//--------------------------	
 	public void groundCheck(){
-		bool remapYbool = true; //To remap y
-		
 		if(!isFlying){
 			RaycastHit hit;
 			// A downward ray of half a unit counts as touching ground. Landing is only started
 			// when vertical speed is near zero and the jump-up clip is still playing.
 			if (Physics.Raycast (transform.position, -transform.up, out hit, 0.5f)) {
 				if (rigidbody.velocity.y < 0.5f){
-					if(rigidbody.velocity.y > -0.5f && animation["jumpUp"].enabled == remapYbool)
+					if(rigidbody.velocity.y > -0.5f && animation["jumpUp"].enabled)
 						StartCoroutine(jumpDown()); 	
 				}			
 			}		
@@ -201,28 +199,25 @@ public class PlayerController : MonoBehaviour {
 				break;
 			case "Shoes":
 				PUcanDoubleJump = true;
-				int a = 1;
-				Color materialAlpha = PUmaterialShoes.color;
-				materialAlpha.a = a;
-				PUmaterialShoes.color = materialAlpha;
+				Color shoesColor = PUmaterialShoes.color;
+				shoesColor.a = 1;
+				PUmaterialShoes.color = shoesColor;
 				GAMESTATE.PUCANDOUBLEJUMP = true;
 				break;
 			case "Goggles":
 				PUisAtomic = true;
 				PUAtomicNum++;
-				int b = 1;
-				Color materialAlpha2 = PUmaterialGoggles.color;
-				materialAlpha2.a = b;
-				PUmaterialGoggles.color = materialAlpha2;
+				Color gogglesColor = PUmaterialGoggles.color;
+				gogglesColor.a = 1;
+				PUmaterialGoggles.color = gogglesColor;
 				GAMESTATE.PUISATOMIC = true;
 				GAMESTATE.PUGOGGLENUM = PUAtomicNum;
 				break;
 			case "Gloves":
 				PUisMagnetic = true;
-				int c = 1;
-				Color materialAlpha3 = PUmaterialGloves.color;
-				materialAlpha3.a = c;
-				PUmaterialGloves.color = materialAlpha3;
+				Color glovesColor = PUmaterialGloves.color;
+				glovesColor.a = 1;
+				PUmaterialGloves.color = glovesColor;
 				GAMESTATE.PUISMAGNETIC = true;
 				break;
 		}
@@ -241,10 +236,9 @@ public class PlayerController : MonoBehaviour {
 			case "Goggles":
 				PUAtomicNum = 0; 
 				PUisAtomic = false;
-				int c = 0;
-				Color materialAlpha3 = PUmaterialGoggles.color;
-				materialAlpha3.a = c;
-				PUmaterialGoggles.color = materialAlpha3;
+				Color gogglesColor = PUmaterialGoggles.color;
+				gogglesColor.a = 0;
+				PUmaterialGoggles.color = gogglesColor;
 				GAMESTATE.PUISATOMIC = false;
 				GAMESTATE.PUGOGGLENUM = PUAtomicNum;
 				break;
@@ -264,10 +258,9 @@ public class PlayerController : MonoBehaviour {
 					break;
 				case "Shoes":
 					PUcanDoubleJump = false;
-					int a = 0;
-					Color materialAlpha = PUmaterialShoes.color;
-					materialAlpha.a = a;
-					PUmaterialShoes.color = materialAlpha;
+					Color shoesColor = PUmaterialShoes.color;
+					shoesColor.a = 0;
+					PUmaterialShoes.color = shoesColor;
 					GAMESTATE.PUCANDOUBLEJUMP = false;
 					break;
 					
@@ -276,10 +269,9 @@ public class PlayerController : MonoBehaviour {
 					// dropped below 1, while the count is always copied back to GAMESTATE.
 					if(PUAtomicNum < 1){
 						PUisAtomic = false;
-						int b = 0;
-						Color materialAlpha2 = PUmaterialGoggles.color;
-						materialAlpha2.a = b;
-						PUmaterialGoggles.color = materialAlpha2;
+						Color gogglesColor = PUmaterialGoggles.color;
+						gogglesColor.a = 0;
+						PUmaterialGoggles.color = gogglesColor;
 						GAMESTATE.PUISATOMIC = false;
 						PUAtomicNum = 0; 
 					}
@@ -289,10 +281,9 @@ public class PlayerController : MonoBehaviour {
 					break;
 				case "Gloves":
 					PUisMagnetic = false;
-					int c = 0;
-					Color materialAlpha3 = PUmaterialGloves.color;
-					materialAlpha3.a = c;
-					PUmaterialGloves.color = materialAlpha3;
+					Color glovesColor = PUmaterialGloves.color;
+					glovesColor.a = 0;
+					PUmaterialGloves.color = glovesColor;
 					GAMESTATE.PUISMAGNETIC = false;
 					break;
 			}
@@ -305,24 +296,22 @@ public class PlayerController : MonoBehaviour {
 	//--------------------------	
 	//Simply look at object state and activate PU 
 	public void getPowerUpsFromGameState(){
-		bool trueBool = true; 
-		
-		if (GAMESTATE.PUCANFLY == trueBool)activatePowerUp("Cape");
+		if (GAMESTATE.PUCANFLY)activatePowerUp("Cape");
 		else deActivatePowerUp("Cape");
 		
-		if (GAMESTATE.PUISMAGNETIC == trueBool)activatePowerUp("Gloves");
+		if (GAMESTATE.PUISMAGNETIC)activatePowerUp("Gloves");
 		else deActivatePowerUp("Gloves");
 		
 		// The goggles also come back when only the count is positive. That way a saved count still
 		// shows the goggles even when the flag was cleared. The count starts one below the saved
 		// one, as activating adds one.
-		if (GAMESTATE.PUISATOMIC == trueBool || GAMESTATE.PUGOGGLENUM > 0){
+		if (GAMESTATE.PUISATOMIC || GAMESTATE.PUGOGGLENUM > 0){
 			PUAtomicNum = GAMESTATE.PUGOGGLENUM - 1;
 			activatePowerUp("Goggles");
 		}
 		else deActivatePowerUp("Goggles");
 		
-		if (GAMESTATE.PUCANDOUBLEJUMP == trueBool)activatePowerUp("Shoes");
+		if (GAMESTATE.PUCANDOUBLEJUMP)activatePowerUp("Shoes");
 		else deActivatePowerUp("Shoes");
 		
 	}
@@ -733,14 +722,14 @@ public class PlayerController : MonoBehaviour {
 		gameState.savePlayerPrefs(); 
 		
 		//Load Level Name Level
-		int tempLevel = GAMESTATE.CURRENTLEVEL;
+		int currentLevel = GAMESTATE.CURRENTLEVEL;
 		
 		// Every level number from 1 to 5 reloads the same scene. Any other value loads nothing.
-		if(tempLevel == 1) Application.LoadLevel("LEVEL_1"); 
-		else if(tempLevel == 2) Application.LoadLevel("LEVEL_1"); 
-		else if(tempLevel == 3) Application.LoadLevel("LEVEL_1"); 
-		else if(tempLevel == 4) Application.LoadLevel("LEVEL_1"); 
-		if(tempLevel == 5) Application.LoadLevel("LEVEL_1"); 
+		if(currentLevel == 1) Application.LoadLevel("LEVEL_1"); 
+		else if(currentLevel == 2) Application.LoadLevel("LEVEL_1"); 
+		else if(currentLevel == 3) Application.LoadLevel("LEVEL_1"); 
+		else if(currentLevel == 4) Application.LoadLevel("LEVEL_1"); 
+		if(currentLevel == 5) Application.LoadLevel("LEVEL_1"); 
 	}
 	
 	public void loadLevelSelect(){

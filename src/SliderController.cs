@@ -17,9 +17,8 @@ public class SliderController : MonoBehaviour
 	public virtual void Awake ()
 	{
 		//Get a reference to the game state.
-		GameObject GO = GameObject.Find ("__GAMESTATE");
-		GAMESTATE g = GO.GetComponent (typeof (GAMESTATE)) as GAMESTATE;
-		gameState = g;
+		GameObject gameStateObject = GameObject.Find ("__GAMESTATE");
+		gameState = gameStateObject.GetComponent (typeof (GAMESTATE)) as GAMESTATE;
 		//Find the child objects.
 		thumb = transform.Find ("slider thumb");
 		colorBar = transform.Find ("slider color");
@@ -82,19 +81,19 @@ public class SliderController : MonoBehaviour
 
 	public virtual void setSliderValue ()
 	{
-		float v = 0;
+		float volume = 0;
 		switch (sliderType.ToString()) {
 		case "MUSIC_VOLUME":
-				v = GAMESTATE.MUSICVOLUME;
+				volume = GAMESTATE.MUSICVOLUME;
 				break;
 		case "SOUND_VOLUME":
-				v = GAMESTATE.SFXVOLUME;
+				volume = GAMESTATE.SFXVOLUME;
 				break;
 		}
 		// Inverse of the drag mapping: a volume of 0.4 puts the thumb at local x 2.0.
-		setStartPosition (v * 5); //slider position is equal to the volume * 5.
-		updateColor (v);
-		updateVolume (v);
+		setStartPosition (volume * 5); //slider position is equal to the volume * 5.
+		updateColor (volume);
+		updateVolume (volume);
 	}
 
 	public virtual void Main ()
@@ -103,32 +102,28 @@ public class SliderController : MonoBehaviour
 
 	public virtual void updatePosition (float newPosition)
 	{
-		float positionFixed = newPosition;
-		Vector3 temp = thumb.position;
-		temp.x = positionFixed;
-		thumb.position = temp;
+		Vector3 thumbPosition = thumb.position;
+		thumbPosition.x = newPosition;
+		thumb.position = thumbPosition;
 		// Clamp after moving in world space, because the 0..5 limits hold in the slider's local
 		// space.
 		if (thumb.localPosition.x < 0) {//slider stop point on left >= 0.
-			int intTempLeft = 0;
-			Vector3 tempY = thumb.localPosition;
-			tempY.x = intTempLeft;
-			thumb.localPosition = tempY;
+			Vector3 localPosition = thumb.localPosition;
+			localPosition.x = 0;
+			thumb.localPosition = localPosition;
 		}
 		if (thumb.localPosition.x > 5) {//slider stop point on right <= 5.
-			int intTempRight = 5;
-			Vector3 tempY = thumb.localPosition;
-			tempY.x = intTempRight;
-			thumb.localPosition = tempY;
+			Vector3 localPosition = thumb.localPosition;
+			localPosition.x = 5;
+			thumb.localPosition = localPosition;
 		}
 	}
 
 	public virtual void setStartPosition (float newPosition)
 	{
-		float positionFixed = newPosition;
-		Vector3 temp = thumb.localPosition;
-		temp.x = positionFixed;
-		thumb.localPosition = temp;
+		Vector3 localPosition = thumb.localPosition;
+		localPosition.x = newPosition;
+		thumb.localPosition = localPosition;
 	}
 
 	public virtual void updateColor (float amount)
