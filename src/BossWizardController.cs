@@ -288,7 +288,7 @@ public class BossWizardController : MonoBehaviour
 		{
 			return;
 		}
-		if ((bool)(this.hitSound) && this.isAttackable)
+		if (this.hitSound && this.isAttackable)
 		{
 			(this).audio.clip = this.hitSound;
 			(this).audio.Play();
@@ -412,8 +412,7 @@ public class BossWizardController : MonoBehaviour
 	/// </summary>
 	public virtual void setState(string state)
 	{
-		string _switch1 = state;
-		switch(_switch1)
+		switch(state)
 		{
 			case "idle":
 			{
