@@ -312,15 +312,14 @@ public class BossWizardController : MonoBehaviour
 		(this).audio.clip = this.rumbleSound;
 		(this).audio.Play();
 		int i = 0;;
-		RollingRock[] tempArray1 = this.rockBombs;
-		int tempArray1Length = tempArray1.Length;
-		for(; i < tempArray1Length; i++)
+		int rockCount = this.rockBombs.Length;
+		for(; i < rockCount; i++)
 		{
 			// Each rock reads the player position at the moment it drops. With the random gap of 0
 			// to 0.5 s, later rocks land where the player moved to.
 			Vector3 nearPlayerPosition = target.transform.position;
-			tempArray1[i].target.position = nearPlayerPosition;
-			tempArray1[i].drop();
+			this.rockBombs[i].target.position = nearPlayerPosition;
+			this.rockBombs[i].drop();
 			yield return new WaitForSeconds(UnityEngine.Random.Range(0, 0.5f));
 		}
 	}
@@ -332,14 +331,13 @@ public class BossWizardController : MonoBehaviour
 		// rotation.
 		if (this.minionCounter == 0)
 		{
-			GameObject[] iceHeads = GameObject.FindGameObjectsWithTag("enemySnowball");
-			if (iceHeads.Length == 0)
+			GameObject[] snowBalls = GameObject.FindGameObjectsWithTag("enemySnowball");
+			if (snowBalls.Length == 0)
 			{
-				int i1 = 0;
-				SnowBallMinionSpawnPoint[] tempArray7 = this.snowBallMinions;
-				for(int tempArray7Length = tempArray7.Length; i1 < tempArray7Length; i1++)
+				int i = 0;
+				for(int count = this.snowBallMinions.Length; i < count; i++)
 				{
-					tempArray7[i1].StartCoroutine(tempArray7[i1].spawnMinion());
+					this.snowBallMinions[i].StartCoroutine(this.snowBallMinions[i].spawnMinion());
 				}
 			}
 			this.minionCounter = 1;
@@ -348,14 +346,13 @@ public class BossWizardController : MonoBehaviour
 		{
 			if (this.minionCounter == 1)
 			{
-				GameObject[] iceHeads2 = GameObject.FindGameObjectsWithTag("enemyIcehead");
-				if (iceHeads2.Length == 0)
+				GameObject[] iceHeads = GameObject.FindGameObjectsWithTag("enemyIcehead");
+				if (iceHeads.Length == 0)
 				{
-					int i2 = 0;
-					IceHeadMinionSpawnPoint[] tempArray8 = this.iceHeadMinions;
-					for(int tempArray8Length = tempArray8.Length; i2 < tempArray8Length; i2++)
+					int i = 0;
+					for(int count = this.iceHeadMinions.Length; i < count; i++)
 					{
-						tempArray8[i2].StartCoroutine(tempArray8[i2].spawnMinion());
+						this.iceHeadMinions[i].StartCoroutine(this.iceHeadMinions[i].spawnMinion());
 					}
 				}
 				this.minionCounter = 2;
@@ -364,14 +361,13 @@ public class BossWizardController : MonoBehaviour
 			{
 				if (this.minionCounter == 2)
 				{
-					GameObject[] iceHeads3 = GameObject.FindGameObjectsWithTag("miniYeti");
-					if (iceHeads3.Length == 0)
+					GameObject[] miniYetis = GameObject.FindGameObjectsWithTag("miniYeti");
+					if (miniYetis.Length == 0)
 					{
-						int i3 = 0;
-						YetiMinionSpawnPoint[] tempArray9 = this.yetiMinions;
-						for(int tempArray9Length = tempArray9.Length; i3 < tempArray9Length; i3++)
+						int i = 0;
+						for(int count = this.yetiMinions.Length; i < count; i++)
 						{
-							tempArray9[i3].StartCoroutine(tempArray9[i3].spawnMinion());
+							this.yetiMinions[i].StartCoroutine(this.yetiMinions[i].spawnMinion());
 						}
 					}
 					this.minionCounter = 0;
