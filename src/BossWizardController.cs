@@ -378,28 +378,25 @@ public class BossWizardController : MonoBehaviour
 
 	public virtual void destroyMinions()
 	{
-		GameObject[] iceHeads1 = GameObject.FindGameObjectsWithTag("enemySnowball");
-		GameObject[] iceHeads2 = GameObject.FindGameObjectsWithTag("enemyIcehead");
-		GameObject[] iceHeads3 = GameObject.FindGameObjectsWithTag("miniYeti");
-		int i1 = 0;
-		GameObject[] tempArray10 = iceHeads1;
-		for(int tempArray10Length = tempArray10.Length; i1 < tempArray10Length; i1++)
+		GameObject[] snowBalls = GameObject.FindGameObjectsWithTag("enemySnowball");
+		GameObject[] iceHeads = GameObject.FindGameObjectsWithTag("enemyIcehead");
+		GameObject[] miniYetis = GameObject.FindGameObjectsWithTag("miniYeti");
+		int snowBallIndex = 0;
+		for(int count = snowBalls.Length; snowBallIndex < count; snowBallIndex++)
 		{
 			// These minions are told to die through SendMessage. removeMinions instead starts each
 			// controller's Die coroutine.
-			tempArray10[i1].SendMessage("die");
+			snowBalls[snowBallIndex].SendMessage("die");
 		}
-		int i2 = 0;
-		GameObject[] tempArray11 = iceHeads2;
-		for(int tempArray11Length = tempArray11.Length; i2 < tempArray11Length; i2++)
+		int iceHeadIndex = 0;
+		for(int count = iceHeads.Length; iceHeadIndex < count; iceHeadIndex++)
 		{
-			tempArray11[i2].SendMessage("die");
+			iceHeads[iceHeadIndex].SendMessage("die");
 		}
-		int i3 = 0;
-		GameObject[] tempArray12 = iceHeads3;
-		for(int tempArray12Length = tempArray12.Length; i3 < tempArray12Length; i3++)
+		int miniYetiIndex = 0;
+		for(int count = miniYetis.Length; miniYetiIndex < count; miniYetiIndex++)
 		{
-			tempArray12[i3].SendMessage("die");
+			miniYetis[miniYetiIndex].SendMessage("die");
 		}
 	}
 
@@ -479,26 +476,23 @@ public class BossWizardController : MonoBehaviour
 	{
 		// Found by component type rather than by tag, so this reaches minions whatever tag they
 		// carry.
-		SnowBallAIController[] sbanicc = ((SnowBallAIController[])UnityEngine.Object.FindObjectsOfType(typeof(SnowBallAIController)));
-		IceHead_AIController[] ihanicc = ((IceHead_AIController[])UnityEngine.Object.FindObjectsOfType(typeof(IceHead_AIController)));
-		MiniYetiAIController[] myanicc = ((MiniYetiAIController[])UnityEngine.Object.FindObjectsOfType(typeof(MiniYetiAIController)));
-		int i1 = 0;
-		SnowBallAIController[] tempArray13 = sbanicc;
-		for(int tempArray13Length = tempArray13.Length; i1 < tempArray13Length; i1++)
+		SnowBallAIController[] snowBalls = ((SnowBallAIController[])UnityEngine.Object.FindObjectsOfType(typeof(SnowBallAIController)));
+		IceHead_AIController[] iceHeads = ((IceHead_AIController[])UnityEngine.Object.FindObjectsOfType(typeof(IceHead_AIController)));
+		MiniYetiAIController[] miniYetis = ((MiniYetiAIController[])UnityEngine.Object.FindObjectsOfType(typeof(MiniYetiAIController)));
+		int snowBallIndex = 0;
+		for(int count = snowBalls.Length; snowBallIndex < count; snowBallIndex++)
 		{
-			tempArray13[i1].StartCoroutine(tempArray13[i1].Die());
+			snowBalls[snowBallIndex].StartCoroutine(snowBalls[snowBallIndex].Die());
 		}
-		int i2 = 0;
-		IceHead_AIController[] tempArray14 = ihanicc;
-		for(int tempArray14Length = tempArray14.Length; i2 < tempArray14Length; i2++)
+		int iceHeadIndex = 0;
+		for(int count = iceHeads.Length; iceHeadIndex < count; iceHeadIndex++)
 		{
-			tempArray14[i2].StartCoroutine(tempArray14[i2].Die());
+			iceHeads[iceHeadIndex].StartCoroutine(iceHeads[iceHeadIndex].Die());
 		}
-		int i3 = 0;
-		MiniYetiAIController[] tempArray15 = myanicc;
-		for(int tempArray15Length = tempArray15.Length; i3 < tempArray15Length; i3++)
+		int miniYetiIndex = 0;
+		for(int count = miniYetis.Length; miniYetiIndex < count; miniYetiIndex++)
 		{
-			tempArray15[i3].StartCoroutine(tempArray15[i3].Die());
+			miniYetis[miniYetiIndex].StartCoroutine(miniYetis[miniYetiIndex].Die());
 		}
 	}
 
@@ -513,10 +507,9 @@ public class BossWizardController : MonoBehaviour
 		}
 		GameObject[] snowBalls = GameObject.FindGameObjectsWithTag("enemySnowball");
 		int i = 0;
-		GameObject[] tempArray16 = snowBalls;
-		for(int tempArray16Length = tempArray16.Length; i < tempArray16Length; i++)
+		for(int count = snowBalls.Length; i < count; i++)
 		{
-			GameObject.Destroy(tempArray16[i]);
+			GameObject.Destroy(snowBalls[i]);
 		}
 	}
 
