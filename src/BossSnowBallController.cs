@@ -63,8 +63,8 @@ public void Start ()
 	GameObject gameScriptObject = GameObject.Find("__GAMESTATE");
 	gameState=gameScriptObject.GetComponent("GAMESTATE") as GAMESTATE;
 	cameraScript=Camera.main.GetComponent("CameraControllerMain") as CameraControllerMain;
-	GameObject temp = GameObject.Find("_LEVEL MGR");
-	LevelScript = temp.GetComponent("LvManager") as LvManager;
+	GameObject levelManagerObject = GameObject.Find("_LEVEL MGR");
+	LevelScript = levelManagerObject.GetComponent("LvManager") as LvManager;
 
 	defaultPosition = transform.position;
 }
@@ -94,9 +94,9 @@ public void Update ()
 					// Spinning is chosen only while fewer than two "enemySnowball" objects exist;
 					// otherwise the boss laughs and sets stateCounter so the next switch goes to
 					// Roll.
-					GameObject[] nearEnemyCount = GameObject.FindGameObjectsWithTag("enemySnowball");
-					int maxMinions = nearEnemyCount.Length;
-					if(maxMinions<2)
+					GameObject[] snowBalls = GameObject.FindGameObjectsWithTag("enemySnowball");
+					int minionCount = snowBalls.Length;
+					if(minionCount<2)
 					{
 						StartCoroutine(spinAttack());
 					}
@@ -349,13 +349,13 @@ public IEnumerator throwSnowBall()
 	
 	public void ignoreCollision(Collider objectMain,string tag)
 	{
-		GameObject[] testArray = GameObject.FindGameObjectsWithTag(tag);
-		foreach(GameObject test in testArray)
+		GameObject[] taggedObjects = GameObject.FindGameObjectsWithTag(tag);
+		foreach(GameObject taggedObject in taggedObjects)
 		{
 			// Objects without a collider are skipped, and so is the boss itself.
-			if(test.GetComponent("Collider") && test!=gameObject)
+			if(taggedObject.GetComponent("Collider") && taggedObject!=gameObject)
 			{
-				Physics.IgnoreCollision(objectMain,test.collider);
+				Physics.IgnoreCollision(objectMain,taggedObject.collider);
 			}
 		}
 	}
