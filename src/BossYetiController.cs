@@ -201,10 +201,10 @@ public class BossYetiController : MonoBehaviour{
 		yield return new WaitForSeconds(0.75f);
 		var newPosition = target.transform.position;
 		RaycastHit hit;
-		var ground = transform.TransformDirection(-Vector3.up);
+		var down = transform.TransformDirection(-Vector3.up);
 		// The boss only jumps over the player's spot if a ray cast 10 units straight down from
 		// there hits a collider named "ground" or "floor"; otherwise it jumps in place.
-		if(Physics.Raycast(newPosition,ground,out hit,10)){
+		if(Physics.Raycast(newPosition,down,out hit,10)){
 			if(hit.collider.name != "ground" && hit.collider.name != "floor"){
 				newPosition = transform.position;
 			}
@@ -390,7 +390,7 @@ public class BossYetiController : MonoBehaviour{
 		bossContainer.animation.Stop();
 		// This only creates the fireworks sequence; it runs later, step by step, in the loop
 		// below, after the scream.
-		var smash = blastFireworks();
+		var fireworks = blastFireworks();
 		yield return new WaitForSeconds(0.5f);
 		bossContainer.animation.PlayQueued("yeti-death",QueueMode.CompleteOthers);
 		if(cameraCircle) cameraCircle.distanceFromCenter = 55;
@@ -403,8 +403,8 @@ public class BossYetiController : MonoBehaviour{
 		
 		yield return new WaitForSeconds(3.5f);
 		// Running the enumerator inline makes Die wait until every firework has gone off.
-		while(smash.MoveNext()){
-			yield return smash.Current;
+		while(fireworks.MoveNext()){
+			yield return fireworks.Current;
 		}
 		bossMesh.renderer.materials[0].color = colors[0];
 		bossMesh.renderer.materials[1].color = colors[0];
