@@ -45,8 +45,6 @@ public class CameraControllerMain : MonoBehaviour
 	/// </summary>
 	public virtual void LateUpdate()
 	{
-		var axy = true;
-
 		// Early out if we don't have a target
 		if (!target || isPaused) return;
 		
@@ -62,9 +60,9 @@ public class CameraControllerMain : MonoBehaviour
 		if(target.position.z > minZ)
 		{
 			var z = target.position.z + distanceZ;
-			var position2 = transform.position;
-			position2.z = z;
-			transform.position = position2;
+			var position = transform.position;
+			position.z = z;
+			transform.position = position;
 		}
 		
 		if(!lockY)
@@ -76,12 +74,12 @@ public class CameraControllerMain : MonoBehaviour
 			currentHeight = Mathf.Lerp (currentHeight, h, heightDamping * Time.deltaTime);
 			
 			var y = currentHeight;
-			var position3 = transform.position;
-			position3.y = y;
-			transform.position = position3;
+			var position = transform.position;
+			position.y = y;
+			transform.position = position;
 		}
 		
-		if (lookAt == axy) transform.LookAt(target);
+		if (lookAt) transform.LookAt(target);
 		
 	}
 	
@@ -112,8 +110,8 @@ public class CameraControllerMain : MonoBehaviour
 		while (i < 4){
 			i += Time.deltaTime;
 			
-			var target = Quaternion.Euler(33,0,0);
-			transform.rotation = Quaternion.Slerp(transform.rotation, target, Time.deltaTime);	
+			var targetRotation = Quaternion.Euler(33,0,0);
+			transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime);	
 			distanceY = Mathf.Lerp( distanceY, 20, Time.deltaTime );
 			distanceZ = Mathf.Lerp(distanceZ, -30, Time.deltaTime);
 			yield return null;
@@ -139,8 +137,8 @@ public class CameraControllerMain : MonoBehaviour
 		while (i < 4){
 			i += Time.deltaTime;
 			
-			var target = Quaternion.Euler(33,0,0);
-			transform.rotation = Quaternion.Slerp(transform.rotation, target, Time.deltaTime);	
+			var targetRotation = Quaternion.Euler(33,0,0);
+			transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime);	
 			transform.position = Vector3.Lerp(transform.position, newposition, Time.deltaTime);
 			distanceZ = Mathf.Lerp(distanceZ, -26, Time.deltaTime);
 			distanceY = Mathf.Lerp( distanceY, 20, Time.deltaTime );
