@@ -15,14 +15,14 @@ public class CameraControllerBG: MonoBehaviour{
 		// With lockY set, distanceY is an absolute height; otherwise it is an offset above the
 		// target.
 		if(lockY){
-			var tempDis = distanceY;
+			var height = distanceY;
 			var tempPos = this.transform.position;
-			tempPos.y = tempDis;
+			tempPos.y = height;
 			this.transform.position = tempPos;
 		}else{
-			var tempDis = target.position.y + distanceY;
+			var height = target.position.y + distanceY;
 			var tempPos = this.transform.position;
-			tempPos.y = tempDis;
+			tempPos.y = height;
 			this.transform.position = tempPos;
 		}
 	}

@@ -47,8 +47,8 @@ public class CameraControllerCircle : MonoBehaviour {
 		pivotPos.y = target.position.y;
 		cameraPivot.position = pivotPos;
 		
-		var go = target.position - cameraPivot.position;
-		var distance = go.magnitude;
+		var offset = target.position - cameraPivot.position;
+		var distance = offset.magnitude;
 		
 		// Always look at the target
 		var dirFlat = target.position;
