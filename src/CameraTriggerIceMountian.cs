@@ -29,7 +29,6 @@ public class CameraTriggerIceMountian : MonoBehaviour
 	public virtual void moveCamera()
 	{
 		// An unknown triggerNum moves nothing, but the arming swap has already happened.
-		var triggerNum = this.triggerNum;
 		if(triggerNum == "one-in") cameraScript.StartCoroutine_Auto(cameraScript.iceMountionTrigger1IN()); else
 		if(triggerNum == "one-out") cameraScript.StartCoroutine_Auto(cameraScript.iceMountianTrigger1OUT()); else
 		if(triggerNum == "two-in") cameraScript.iceMountianTrigger2IN(); else
