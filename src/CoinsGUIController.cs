@@ -26,16 +26,13 @@ public class CoinsGUIController : MonoBehaviour
 	{	      
 		// amount may be negative. The field and GAMESTATE.COINS stay equal, e.g. 3 + 2 shows "5".
 		coins = coins + amount;
-		var t1 = CoinsTxt;
-		var o2 = coins;
-		t1.text = o2.ToString();
-		GAMESTATE.COINS = o2;
+		CoinsTxt.text = coins.ToString();
+		GAMESTATE.COINS = coins;
 	}
 	
 	public virtual void resetCoins()
 	{	      
-		var t1 = CoinsTxt;
-		var o2 = coins = GAMESTATE.COINS;
-		t1.text = o2.ToString();
+		coins = GAMESTATE.COINS;
+		CoinsTxt.text = coins.ToString();
 	}
 }
