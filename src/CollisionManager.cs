@@ -27,21 +27,21 @@ public class CollisionManager : MonoBehaviour
 	
 	public virtual void ignoreCollision( string tagA, string tagB )
 	{
-		var gArray1 = GameObject.FindGameObjectsWithTag(tagA);
-		var gArray2 = GameObject.FindGameObjectsWithTag(tagB);
+		var objectsA = GameObject.FindGameObjectsWithTag(tagA);
+		var objectsB = GameObject.FindGameObjectsWithTag(tagB);
 		// Nothing is done if either tag has no objects.
-		if (gArray1.Length == 0 || gArray2.Length == 0) return;
-		foreach( GameObject g in gArray1 )
+		if (objectsA.Length == 0 || objectsB.Length == 0) return;
+		foreach( GameObject objectA in objectsA )
 		{
-			if( g && g.active && g.collider && g.collider.enabled )
+			if( objectA && objectA.active && objectA.collider && objectA.collider.enabled )
 			{
-				foreach( GameObject r in gArray2 )
+				foreach( GameObject objectB in objectsB )
 				{
 					// Skips self-pairs, which occur when both tags are the same, as with
 					// ground/ground.
-					if(r == g) continue;
-					if( r && r.active && r.collider && r.collider.enabled )
-						Physics.IgnoreCollision( g.collider, r.collider );
+					if(objectB == objectA) continue;
+					if( objectB && objectB.active && objectB.collider && objectB.collider.enabled )
+						Physics.IgnoreCollision( objectA.collider, objectB.collider );
 				}
 			}
 		}
