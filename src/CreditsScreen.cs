@@ -55,18 +55,17 @@ public class CreditsScreen : MonoBehaviour
 	public virtual IEnumerator blastFireworks()
 	{
 		
-		var _i = 0;
-		var t1 = fireworks;
-		var t2 = t1.Length;
-		while (_i < t2)
+		var i = 0;
+		var count = fireworks.Length;
+		while (i < count)
         {
 			
-        	var emitter = t1[_i];
+        	var emitter = fireworks[i];
         	emitter.emit = true;
         	this.audio.clip = fireworksSound;
         	this.audio.Play();
         	yield return new WaitForSeconds(0.3f);
-        	++_i;
+        	++i;
         	
         }
 		yield break;
