@@ -70,10 +70,10 @@ public class Destructable : MonoBehaviour {
 			// The int overload is used, so power is a whole number from minPower to maxPower - 1,
 			// e.g. 2 to 4 with the defaults.
 			float tossPower = Random.Range(minPower, maxPower);
-			float RR = Random.Range(-tossPower/2, tossPower / 2);
+			float sidePower = Random.Range(-tossPower/2, tossPower / 2);
 			
 			fragInstance.rigidbody.useGravity = true;
-			fragInstance.rigidbody.AddRelativeForce(new Vector3(RR, tossPower, RR), ForceMode.Impulse);
+			fragInstance.rigidbody.AddRelativeForce(new Vector3(sidePower, tossPower, sidePower), ForceMode.Impulse);
 			
 			StartCoroutine(fadeOut(fragInstance));
 			// Spawning one fragment per frame spreads the four over four frames.
@@ -102,19 +102,19 @@ public class Destructable : MonoBehaviour {
 			
 			// ITEMS PERMANENTS:
 			case InventoryItem.PUGLOVES:
-			GameObject psdInstance = (GameObject)Instantiate(PUgloves, itemLocation, transform.rotation);
+			GameObject glovesInstance = (GameObject)Instantiate(PUgloves, itemLocation, transform.rotation);
 			break;
 			
 			case InventoryItem.PUGOGGLES:
-			GameObject aaInstance = (GameObject)Instantiate(PUgoggles, itemLocation, transform.rotation);
+			GameObject gogglesInstance = (GameObject)Instantiate(PUgoggles, itemLocation, transform.rotation);
 			break;
 			
 			case InventoryItem.PUCAPE:
-			GameObject widdapInstance = (GameObject)Instantiate(PUcape, itemLocation, transform.rotation);
+			GameObject capeInstance = (GameObject)Instantiate(PUcape, itemLocation, transform.rotation);
 			break;
 			
 			case InventoryItem.PUSHOES:
-			GameObject cashInstance = (GameObject)Instantiate(PUshoes, itemLocation, transform.rotation);
+			GameObject shoesInstance = (GameObject)Instantiate(PUshoes, itemLocation, transform.rotation);
 			break;
 		
 		}
