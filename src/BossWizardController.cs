@@ -288,7 +288,7 @@ public class BossWizardController : MonoBehaviour
 		{
 			return;
 		}
-		if ((bool)(this.hitSound) && this.isAttackable)
+		if (this.hitSound && this.isAttackable)
 		{
 			(this).audio.clip = this.hitSound;
 			(this).audio.Play();
@@ -312,15 +312,14 @@ public class BossWizardController : MonoBehaviour
 		(this).audio.clip = this.rumbleSound;
 		(this).audio.Play();
 		int i = 0;;
-		RollingRock[] tempArray1 = this.rockBombs;
-		int tempArray1Length = tempArray1.Length;
-		for(; i < tempArray1Length; i++)
+		int rockCount = this.rockBombs.Length;
+		for(; i < rockCount; i++)
 		{
 			// Each rock reads the player position at the moment it drops. With the random gap of 0
 			// to 0.5 s, later rocks land where the player moved to.
 			Vector3 nearPlayerPosition = target.transform.position;
-			tempArray1[i].target.position = nearPlayerPosition;
-			tempArray1[i].drop();
+			this.rockBombs[i].target.position = nearPlayerPosition;
+			this.rockBombs[i].drop();
 			yield return new WaitForSeconds(UnityEngine.Random.Range(0, 0.5f));
 		}
 	}
@@ -332,14 +331,13 @@ public class BossWizardController : MonoBehaviour
 		// rotation.
 		if (this.minionCounter == 0)
 		{
-			GameObject[] iceHeads = GameObject.FindGameObjectsWithTag("enemySnowball");
-			if (iceHeads.Length == 0)
+			GameObject[] snowBalls = GameObject.FindGameObjectsWithTag("enemySnowball");
+			if (snowBalls.Length == 0)
 			{
-				int i1 = 0;
-				SnowBallMinionSpawnPoint[] tempArray7 = this.snowBallMinions;
-				for(int tempArray7Length = tempArray7.Length; i1 < tempArray7Length; i1++)
+				int i = 0;
+				for(int count = this.snowBallMinions.Length; i < count; i++)
 				{
-					tempArray7[i1].StartCoroutine(tempArray7[i1].spawnMinion());
+					this.snowBallMinions[i].StartCoroutine(this.snowBallMinions[i].spawnMinion());
 				}
 			}
 			this.minionCounter = 1;
@@ -348,14 +346,13 @@ public class BossWizardController : MonoBehaviour
 		{
 			if (this.minionCounter == 1)
 			{
-				GameObject[] iceHeads2 = GameObject.FindGameObjectsWithTag("enemyIcehead");
-				if (iceHeads2.Length == 0)
+				GameObject[] iceHeads = GameObject.FindGameObjectsWithTag("enemyIcehead");
+				if (iceHeads.Length == 0)
 				{
-					int i2 = 0;
-					IceHeadMinionSpawnPoint[] tempArray8 = this.iceHeadMinions;
-					for(int tempArray8Length = tempArray8.Length; i2 < tempArray8Length; i2++)
+					int i = 0;
+					for(int count = this.iceHeadMinions.Length; i < count; i++)
 					{
-						tempArray8[i2].StartCoroutine(tempArray8[i2].spawnMinion());
+						this.iceHeadMinions[i].StartCoroutine(this.iceHeadMinions[i].spawnMinion());
 					}
 				}
 				this.minionCounter = 2;
@@ -364,14 +361,13 @@ public class BossWizardController : MonoBehaviour
 			{
 				if (this.minionCounter == 2)
 				{
-					GameObject[] iceHeads3 = GameObject.FindGameObjectsWithTag("miniYeti");
-					if (iceHeads3.Length == 0)
+					GameObject[] miniYetis = GameObject.FindGameObjectsWithTag("miniYeti");
+					if (miniYetis.Length == 0)
 					{
-						int i3 = 0;
-						YetiMinionSpawnPoint[] tempArray9 = this.yetiMinions;
-						for(int tempArray9Length = tempArray9.Length; i3 < tempArray9Length; i3++)
+						int i = 0;
+						for(int count = this.yetiMinions.Length; i < count; i++)
 						{
-							tempArray9[i3].StartCoroutine(tempArray9[i3].spawnMinion());
+							this.yetiMinions[i].StartCoroutine(this.yetiMinions[i].spawnMinion());
 						}
 					}
 					this.minionCounter = 0;
@@ -382,28 +378,25 @@ public class BossWizardController : MonoBehaviour
 
 	public virtual void destroyMinions()
 	{
-		GameObject[] iceHeads1 = GameObject.FindGameObjectsWithTag("enemySnowball");
-		GameObject[] iceHeads2 = GameObject.FindGameObjectsWithTag("enemyIcehead");
-		GameObject[] iceHeads3 = GameObject.FindGameObjectsWithTag("miniYeti");
-		int i1 = 0;
-		GameObject[] tempArray10 = iceHeads1;
-		for(int tempArray10Length = tempArray10.Length; i1 < tempArray10Length; i1++)
+		GameObject[] snowBalls = GameObject.FindGameObjectsWithTag("enemySnowball");
+		GameObject[] iceHeads = GameObject.FindGameObjectsWithTag("enemyIcehead");
+		GameObject[] miniYetis = GameObject.FindGameObjectsWithTag("miniYeti");
+		int snowBallIndex = 0;
+		for(int count = snowBalls.Length; snowBallIndex < count; snowBallIndex++)
 		{
 			// These minions are told to die through SendMessage. removeMinions instead starts each
 			// controller's Die coroutine.
-			tempArray10[i1].SendMessage("die");
+			snowBalls[snowBallIndex].SendMessage("die");
 		}
-		int i2 = 0;
-		GameObject[] tempArray11 = iceHeads2;
-		for(int tempArray11Length = tempArray11.Length; i2 < tempArray11Length; i2++)
+		int iceHeadIndex = 0;
+		for(int count = iceHeads.Length; iceHeadIndex < count; iceHeadIndex++)
 		{
-			tempArray11[i2].SendMessage("die");
+			iceHeads[iceHeadIndex].SendMessage("die");
 		}
-		int i3 = 0;
-		GameObject[] tempArray12 = iceHeads3;
-		for(int tempArray12Length = tempArray12.Length; i3 < tempArray12Length; i3++)
+		int miniYetiIndex = 0;
+		for(int count = miniYetis.Length; miniYetiIndex < count; miniYetiIndex++)
 		{
-			tempArray12[i3].SendMessage("die");
+			miniYetis[miniYetiIndex].SendMessage("die");
 		}
 	}
 
@@ -412,8 +405,7 @@ public class BossWizardController : MonoBehaviour
 	/// </summary>
 	public virtual void setState(string state)
 	{
-		string _switch1 = state;
-		switch(_switch1)
+		switch(state)
 		{
 			case "idle":
 			{
@@ -484,26 +476,23 @@ public class BossWizardController : MonoBehaviour
 	{
 		// Found by component type rather than by tag, so this reaches minions whatever tag they
 		// carry.
-		SnowBallAIController[] sbanicc = ((SnowBallAIController[])UnityEngine.Object.FindObjectsOfType(typeof(SnowBallAIController)));
-		IceHead_AIController[] ihanicc = ((IceHead_AIController[])UnityEngine.Object.FindObjectsOfType(typeof(IceHead_AIController)));
-		MiniYetiAIController[] myanicc = ((MiniYetiAIController[])UnityEngine.Object.FindObjectsOfType(typeof(MiniYetiAIController)));
-		int i1 = 0;
-		SnowBallAIController[] tempArray13 = sbanicc;
-		for(int tempArray13Length = tempArray13.Length; i1 < tempArray13Length; i1++)
+		SnowBallAIController[] snowBalls = ((SnowBallAIController[])UnityEngine.Object.FindObjectsOfType(typeof(SnowBallAIController)));
+		IceHead_AIController[] iceHeads = ((IceHead_AIController[])UnityEngine.Object.FindObjectsOfType(typeof(IceHead_AIController)));
+		MiniYetiAIController[] miniYetis = ((MiniYetiAIController[])UnityEngine.Object.FindObjectsOfType(typeof(MiniYetiAIController)));
+		int snowBallIndex = 0;
+		for(int count = snowBalls.Length; snowBallIndex < count; snowBallIndex++)
 		{
-			tempArray13[i1].StartCoroutine(tempArray13[i1].Die());
+			snowBalls[snowBallIndex].StartCoroutine(snowBalls[snowBallIndex].Die());
 		}
-		int i2 = 0;
-		IceHead_AIController[] tempArray14 = ihanicc;
-		for(int tempArray14Length = tempArray14.Length; i2 < tempArray14Length; i2++)
+		int iceHeadIndex = 0;
+		for(int count = iceHeads.Length; iceHeadIndex < count; iceHeadIndex++)
 		{
-			tempArray14[i2].StartCoroutine(tempArray14[i2].Die());
+			iceHeads[iceHeadIndex].StartCoroutine(iceHeads[iceHeadIndex].Die());
 		}
-		int i3 = 0;
-		MiniYetiAIController[] tempArray15 = myanicc;
-		for(int tempArray15Length = tempArray15.Length; i3 < tempArray15Length; i3++)
+		int miniYetiIndex = 0;
+		for(int count = miniYetis.Length; miniYetiIndex < count; miniYetiIndex++)
 		{
-			tempArray15[i3].StartCoroutine(tempArray15[i3].Die());
+			miniYetis[miniYetiIndex].StartCoroutine(miniYetis[miniYetiIndex].Die());
 		}
 	}
 
@@ -518,10 +507,9 @@ public class BossWizardController : MonoBehaviour
 		}
 		GameObject[] snowBalls = GameObject.FindGameObjectsWithTag("enemySnowball");
 		int i = 0;
-		GameObject[] tempArray16 = snowBalls;
-		for(int tempArray16Length = tempArray16.Length; i < tempArray16Length; i++)
+		for(int count = snowBalls.Length; i < count; i++)
 		{
-			GameObject.Destroy(tempArray16[i]);
+			GameObject.Destroy(snowBalls[i]);
 		}
 	}
 
