@@ -73,22 +73,22 @@ public class TouchMgr : MonoBehaviour
 	public void Update()
 	{
 		// Only the first maxTouches touches are handled; extra fingers are ignored.
-		int num = Input.touchCount;
-		if (num > maxTouches)
-			num = maxTouches;
-		for (int i = 0; i < num; i++)
+		int touchCount = Input.touchCount;
+		if (touchCount > maxTouches)
+			touchCount = maxTouches;
+		for (int i = 0; i < touchCount; i++)
 		{
 			Touch touch = Input.GetTouch(i);
-			int num2 = touch.fingerId;
+			int slot = touch.fingerId;
 			// Finger ids can exceed the array size, so they are folded in with modulo. With
 			// maxTouches 2, finger 3 shares slot 1 with finger 1.
-			if (num2 >= maxTouches)
-				num2 %= maxTouches;
-			touchPos[num2] = touch.position;
-			touchPhase[num2] = touch.phase;
+			if (slot >= maxTouches)
+				slot %= maxTouches;
+			touchPos[slot] = touch.position;
+			touchPhase[slot] = touch.phase;
 			// A new coroutine starts for every touch on every frame, but checkInput only acts on
 			// Began and Ended, so Moved and Stationary frames do nothing.
-			StartCoroutine(checkInput(touchPos[num2], touchPhase[num2]));
+			StartCoroutine(checkInput(touchPos[slot], touchPhase[slot]));
 		}
 		if (Input.GetKeyDown(KeyCode.Space) && (bool)playerController && playerController.isControllable)
 		{
