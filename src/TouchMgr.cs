@@ -53,7 +53,7 @@ public class TouchMgr : MonoBehaviour
 	{
 		toungeTargetController = (ToungeTargetController)FindObjectOfType(typeof(ToungeTargetController));
 		playerController = (PlayerController)FindObjectOfType(typeof(PlayerController));
-		if ((bool)playerController)
+		if (playerController)
 			playerObject = playerController.gameObject.transform;
 		// Arrays are sized here from maxTouches before the guiOnly check below lowers it, so
 		// indexes stay in range either way.
@@ -90,23 +90,23 @@ public class TouchMgr : MonoBehaviour
 			// Began and Ended, so Moved and Stationary frames do nothing.
 			StartCoroutine(checkInput(touchPos[slot], touchPhase[slot]));
 		}
-		if (Input.GetKeyDown(KeyCode.Space) && (bool)playerController && playerController.isControllable)
+		if (Input.GetKeyDown(KeyCode.Space) && playerController && playerController.isControllable)
 		{
 			playerController.jump();
 		}
-		if (Input.GetKeyUp(KeyCode.Space) && (bool)playerController && playerController.isControllable)
+		if (Input.GetKeyUp(KeyCode.Space) && playerController && playerController.isControllable)
 		{
 			playerController.jumpBtnReleased();
 		}
-		if (Input.GetMouseButtonDown(1) && (bool)playerController && playerController.isControllable)
+		if (Input.GetMouseButtonDown(1) && playerController && playerController.isControllable)
 		{
 			playerController.jump();
 		}
-		if (Input.GetMouseButtonUp(1) && (bool)playerController && playerController.isControllable)
+		if (Input.GetMouseButtonUp(1) && playerController && playerController.isControllable)
 		{
 			playerController.jumpBtnReleased();
 		}
-		if (Input.GetKeyDown(KeyCode.B) && (bool)playerController && playerController.isControllable && playerController.PUisAtomic)
+		if (Input.GetKeyDown(KeyCode.B) && playerController && playerController.isControllable && playerController.PUisAtomic)
 		{
 			playerController.StartCoroutine(playerController.attachBomb());
 		}
@@ -145,7 +145,7 @@ public class TouchMgr : MonoBehaviour
                 }
                 else if (touchObject.tag == "pauseBtn")
                 {
-                    if ((bool)playerController)
+                    if (playerController)
                     {
                         playerController.pauseGame();
                     }
@@ -158,7 +158,7 @@ public class TouchMgr : MonoBehaviour
                 }
                 else if (touchObject.tag == "gameOverContinueBtn")
                 {
-                    if ((bool)screenManager)
+                    if (screenManager)
                     {
                         screenManager.StartCoroutine(screenManager.GameOverScreenContinue());
                     }
@@ -166,7 +166,7 @@ public class TouchMgr : MonoBehaviour
                 }
                 else if (touchObject.tag == "gameOverEndBtn")
                 {
-                    if ((bool)screenManager)
+                    if (screenManager)
                     {
                         screenManager.StartCoroutine(screenManager.GameOverScreenEnd());
                     }
@@ -175,7 +175,7 @@ public class TouchMgr : MonoBehaviour
                 else if (touchObject.tag == "pausedPlayBtn")
                 {
                     //functions for resume and pause
-                    if ((bool)playerController)
+                    if (playerController)
                     {
                         playerController.pauseToggle();
                     }
@@ -185,7 +185,7 @@ public class TouchMgr : MonoBehaviour
                 }
                 else if (touchObject.tag == "pausedEndBtn")
                 {
-                    if ((bool)screenManager)
+                    if (screenManager)
                     {
                         screenManager.StartCoroutine(screenManager.PauseScreenEnd());
                     }
@@ -193,14 +193,14 @@ public class TouchMgr : MonoBehaviour
                 }
                 else if (touchObject.tag == "playBtnNext")
                 {
-                    if ((bool)screenManager)
+                    if (screenManager)
                     {
                         screenManager.StartCoroutine(screenManager.NextScreenOff());
                     } audio.Play();
                 }
                 else if (touchObject.tag == "tallyNextBtn")
                 {
-                    if ((bool)screenManager)
+                    if (screenManager)
                     {
                         screenManager.StartCoroutine(screenManager.TallyScreenOff());
                     }
@@ -215,7 +215,7 @@ public class TouchMgr : MonoBehaviour
                 else if (touchObject.tag == "storeItem")
                 {
 
-                    if ((bool)storeController)
+                    if (storeController)
                     {
                         storeController.SendMessage("purchaseItem", touchObject.name);
                     }
@@ -230,7 +230,7 @@ public class TouchMgr : MonoBehaviour
                 else if (touchObject.tag == "tutorial-start")
                 {
                     //loading screen
-                    if ((bool)screenManager)
+                    if (screenManager)
                     {
                         screenManager.LoadingScreenOn();
                     }
@@ -242,7 +242,7 @@ public class TouchMgr : MonoBehaviour
                 }
                 else if (touchObject.tag == "tutorial-finish")
                 {
-                    if ((bool)screenManager)
+                    if (screenManager)
                     {
                         screenManager.LoadingScreenOn();
                     }
@@ -252,7 +252,7 @@ public class TouchMgr : MonoBehaviour
                 }
                 else if (touchObject.tag == "tutorial-next")
                 {
-                    if ((bool)screenManager)
+                    if (screenManager)
                     {
                         screenManager.LoadingScreenOn();
                     }
@@ -263,7 +263,7 @@ public class TouchMgr : MonoBehaviour
                 else if (touchObject.tag == "storeBtnIcon")
                 {
                     touchObject.gameObject.SendMessage("OnClick");
-                    if ((bool)playerController)
+                    if (playerController)
                     {
                         playerController.StartCoroutine(playerController.pauseToggleNoPauseScreen());
                     }
@@ -283,7 +283,7 @@ public class TouchMgr : MonoBehaviour
                 }
                 else if (touchObject.tag == "storeAd")
                 {
-                    if ((bool)storeController)
+                    if (storeController)
                     {
                         storeController.loadStoreWithScreen("Powerups");
                     }
@@ -427,7 +427,7 @@ public class TouchMgr : MonoBehaviour
                     wizardController.applyDamage(-5);
                     playerController.toungeSlap();
                 }
-                else if ((bool)touchObject.rigidbody && touchObject.tag != "Player")
+                else if (touchObject.rigidbody && touchObject.tag != "Player")
                 {
                     playerController.toungeSlap();
                 }
@@ -445,7 +445,7 @@ public class TouchMgr : MonoBehaviour
                 touchObject = GUIHit.collider.gameObject;
                 // Lifting a finger off the jump button ends a held jump, but only while a jump is
                 // in progress.
-                if ((bool)touchObject && touchObject.tag == "jumpBtn")
+                if (touchObject && touchObject.tag == "jumpBtn")
                 {
                     if (playerController.isJumping)
                     {
