@@ -25,8 +25,7 @@ public class ToungeTargetController : MonoBehaviour
 		{
 			// Moves 10 × deltaTime of the remaining gap each frame, so at 60 fps it covers about a
 			// sixth of the distance per frame.
-			Vector3 vector = Vector3.Lerp(base.transform.position, thePlayer.position, Time.deltaTime * 10f);
-			base.transform.position = vector;
+			base.transform.position = Vector3.Lerp(base.transform.position, thePlayer.position, Time.deltaTime * 10f);
 			base.transform.localScale = new Vector3(0f, 0f, 0f);
 		}
 	}
@@ -43,8 +42,7 @@ public class ToungeTargetController : MonoBehaviour
 	/// </summary>
 	public void setIsDragging(bool currentState)
 	{
-		bool flag = true;
-		if (currentState == flag)
+		if (currentState)
 		{
 			base.rigidbody.mass = 0.01f;
 			spring = 0f;
