@@ -11,12 +11,12 @@ public class miniYetiExplode : MonoBehaviour
     {
         // The explode trigger must be a child of an object holding MiniYetiAIController, or the
         // lookup fails.
-        miniYeti = (MiniYetiAIController)((Component)transform.parent).GetComponent(typeof(MiniYetiAIController));
+        miniYeti = (MiniYetiAIController)transform.parent.GetComponent(typeof(MiniYetiAIController));
     }
 
     public virtual void OnTriggerEnter(Collider other)
     {
-        if (((Component)other).gameObject.tag == "Player")
+        if (other.gameObject.tag == "Player")
         {
             // Skips a yeti that is already dead so it explodes only once.
             if (!miniYeti.isDead)

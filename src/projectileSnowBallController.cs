@@ -30,14 +30,14 @@ public class projectileSnowBallController : MonoBehaviour
 
     public virtual void FixedUpdate()
     {
-        if (((Array)colors).Length > 0)
+        if (colors.Length > 0)
         {
             // Advances the colour once changeColourTime has passed, e.g. every 0.05 s, wrapping at
             // the end of the array.
             if (!(lastChange + changeColourTime >= Time.time))
             {
                 lastChange = Time.time;
-                currentIndex = (currentIndex + 1) % ((Array)colors).Length;
+                currentIndex = (currentIndex + 1) % colors.Length;
                 snowMesh.renderer.material.color = colors[currentIndex];
             }
         }
@@ -46,7 +46,7 @@ public class projectileSnowBallController : MonoBehaviour
     public virtual IEnumerator Start()
     {
         yield return new WaitForSeconds(4);
-        Destroy(((Component)this).gameObject);
+        Destroy(gameObject);
     }
 
     /// <summary>
@@ -57,7 +57,7 @@ public class projectileSnowBallController : MonoBehaviour
     {
         yield return new WaitForSeconds(0.5f);
         snowCrash.emit = false;
-        Destroy(((Component)this).gameObject);
+        Destroy(gameObject);
     }
 
     public virtual void OnCollisionEnter(Collision collisionInfo)

@@ -24,19 +24,19 @@ public class tutorialMusicController : MonoBehaviour
         // themselves.
         if (!created)
         {
-            DontDestroyOnLoad(((Component)this).gameObject);
+            DontDestroyOnLoad(gameObject);
             created = true;
         }
         else
-            Destroy(((Component)this).gameObject);
+            Destroy(gameObject);
     }
 
     public virtual void Start()
     {
-        ((Component)this).audio.volume = (float)1;
-        ((Component)this).audio.Play();
+        audio.volume = 1;
+        audio.Play();
         // Checks stopAudio once a second and stops checking once the fade has begun.
-        InvokeRepeating("checkToKill", (float)1, (float)1);
+        InvokeRepeating("checkToKill", 1, 1);
     }
 
     public virtual void checkToKill()
@@ -54,11 +54,11 @@ public class tutorialMusicController : MonoBehaviour
         // Steps volume up 0.01 per frame over 99 frames, then sets it to exactly 1.
         while (i < 99)
         {
-            ((Component)this).audio.volume = i * 0.01f;
+            audio.volume = i * 0.01f;
             yield return null;
             i++;
         }
-        ((Component)this).audio.volume = (float)1;
+        audio.volume = 1;
     }
 
     public virtual IEnumerator fadeMusicOut()
@@ -67,16 +67,16 @@ public class tutorialMusicController : MonoBehaviour
         // Steps volume down 0.01 per frame from 0.99, then sets it to exactly 0.
         while (i > 0)
         {
-            ((Component)this).audio.volume = i * 0.01f;
+            audio.volume = i * 0.01f;
             yield return null;
             i--;
         }
-        ((Component)this).audio.volume = (float)0;
+        audio.volume = 0;
     }
 
     public virtual void turnOffMusic()
     {
-        ((Component)this).audio.volume = (float)0;
+        audio.volume = 0;
     }
 
     public virtual void Main()
