@@ -14,11 +14,11 @@ public class pp : MonoBehaviour
     public virtual IEnumerator spit()
     {
         // Shifts the texture 0.262 along U, then back to 0 after 0.25 s.
-        Vector2 offset = new Vector2(0.262f, (float)0);
+        Vector2 offset = new Vector2(0.262f, 0);
         // materials returns the renderer's own material instances, so only this mesh changes.
         mesh.materials[0].mainTextureOffset = offset;
         yield return new WaitForSeconds(0.25f);
-        offset = new Vector2((float)0, (float)0);
+        offset = new Vector2(0, 0);
         mesh.materials[0].mainTextureOffset = offset;
     }
 
