@@ -23,7 +23,7 @@ public class shadowPlaneFollow : MonoBehaviour
         Vector3 forward = transform.forward;
         // Only hits within 10 units below the target move the shadow; otherwise it stays where it
         // was.
-        if (Physics.Raycast(target.position, down, out hit, (float)10))
+        if (Physics.Raycast(target.position, down, out hit, 10))
         {
             // Removes the normal component of forward so the shadow keeps its heading while lying
             // on the slope.
@@ -31,12 +31,10 @@ public class shadowPlaneFollow : MonoBehaviour
             transform.rotation = Quaternion.LookRotation(projectedVector, hit.normal);
             transform.position = hit.point;
             // Lifts the shadow 0.01 above the hit point so it does not flicker into the ground.
-            float znew = transform.position.y + 0.01f;
+            float newY = transform.position.y + 0.01f;
             Vector3 tempVec = transform.position;
-            float atemp;
-            tempVec.y = atemp = znew;
-            Vector3 btemp;
-            transform.position = btemp = tempVec;
+            tempVec.y = newY;
+            transform.position = tempVec;
         }
     }
 
