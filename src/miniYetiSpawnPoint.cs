@@ -38,13 +38,13 @@ public class miniYetiSpawnPoint : MonoBehaviour
     {
         // Measures from the live yeti when there is one, so it is removed once it strays
         // spawnRange from the player.
-        if (!(bool)currentEnemy)
+        if (!currentEnemy)
             distanceToPlayer = transform.position - target.position;
         else
             distanceToPlayer = currentEnemy.transform.position - target.position;
         if (distanceToPlayer.magnitude >= spawnRange)
         {
-            if ((bool)currentEnemy)
+            if (currentEnemy)
                 Destroy(currentEnemy);
             // Resetting the count lets a new yeti spawn when the player comes back in range.
             enemyCount = 0;
@@ -53,7 +53,7 @@ public class miniYetiSpawnPoint : MonoBehaviour
         {
             // A yeti killed inside the range leaves the count at 1, so none respawns until the
             // player leaves and returns.
-            if (!(bool)currentEnemy && enemyCount == 0)
+            if (!currentEnemy && enemyCount == 0)
             {
                 Vector3 spawnPos = transform.position;
                 currentEnemy = Instantiate(enemy, spawnPos, transform.rotation) as GameObject;
