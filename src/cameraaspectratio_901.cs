@@ -14,7 +14,7 @@ public class cameraaspectratio_901 : MonoBehaviour{
 		 
 		// The height a target-aspect view of the full screen width would need; 1920 wide gives
 		// 1080.
-		float targetAspectRatio = width * (targetAspectHeight/targetAspectWidth) ;
+		float targetHeight = width * (targetAspectHeight/targetAspectWidth) ;
 		 
 		float rectWidth = 1.0f; // size of all for scaling
 		float rectHeight = 1.0f;
@@ -23,7 +23,7 @@ public class cameraaspectratio_901 : MonoBehaviour{
 		float yvar = 0 ;
 		float temp = 0 ;
 		 
-		rectHeight = targetAspectRatio / height;
+		rectHeight = targetHeight / height;
 		 
 		// Over 1 the screen is too tall to fill its width, so the width is fitted to the height
 		// instead and the camera is centred with bars at the sides.
@@ -45,13 +45,13 @@ public class cameraaspectratio_901 : MonoBehaviour{
 			 
 		}
 		 
-		Rect cameras = new Rect();
+		Rect cameraRect = new Rect();
 		 
-		cameras.x = xvar;
-		cameras.y = yvar;
-		cameras.width = rectWidth; // width of screen
-		cameras.height = rectHeight; // height of screen
+		cameraRect.x = xvar;
+		cameraRect.y = yvar;
+		cameraRect.width = rectWidth; // width of screen
+		cameraRect.height = rectHeight; // height of screen
 		 
-		camera.rect = cameras;
+		camera.rect = cameraRect;
 	}
 }
