@@ -135,29 +135,19 @@ public class TutorialController : MonoBehaviour {
 		// The z value is the distance from the camera. At 0, each container sits on the camera
 		// plane at the viewport edge or centre.
 		Vector3 tp = theCamera.ViewportToWorldPoint(new Vector3(0.5f, 1, 0));
-		Vector3 tpc;
-		tpc = tp;
-		if(ContainerTC)ContainerTC.transform.position = tpc;
+		if(ContainerTC)ContainerTC.transform.position = tp;
 		
 		Vector3 cc = theCamera.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, 0));
-		Vector3 ccc;
-		ccc = cc;
-		if(ContainerCC)ContainerCC.transform.position = ccc;
+		if(ContainerCC)ContainerCC.transform.position = cc;
 		
 		Vector3 bc = theCamera.ViewportToWorldPoint(new Vector3(0.5f, 0, 0));
-		Vector3 bcc;
-		bcc = bc;
-		if(ContainerBC)ContainerBC.transform.position = bcc;
+		if(ContainerBC)ContainerBC.transform.position = bc;
 		
 		Vector3 bl = theCamera.ViewportToWorldPoint(new Vector3(0, 0, 0));
-		Vector3 blc;
-		blc = bl;
-		if(ContainerBL)ContainerBL.transform.position = blc;
+		if(ContainerBL)ContainerBL.transform.position = bl;
 		
 		Vector3 br = theCamera.ViewportToWorldPoint(new Vector3(1f, 0, 0));
-		Vector3 brc;
-		brc = br;
-		if(ContainerBR)ContainerBR.transform.position = brc;
+		if(ContainerBR)ContainerBR.transform.position = br;
 	}
 	public virtual void Main() {
 	}
