@@ -160,15 +160,15 @@ public class ScreenManager : MonoBehaviour {
   public void DeactivateScreens(){
     foreach(object screen in Screens){
       if(screen != null){
-        var sc =  screen as GameObject;
+        var screenObject =  screen as GameObject;
         // Turning the whole hierarchy off and then the root back on leaves the screen object
         // active with its children hidden, so it can still be found and later shown again with
         // ActivateScreen.
-        sc.SetActiveRecursively(false); 
+        screenObject.SetActiveRecursively(false); 
         // but need to activate all children for it take over the
         // function FindObject since the FindObjects uses the 
         // acivity of parent object.
-        sc.active = true;
+        screenObject.active = true;
       }
     }
   }
@@ -483,7 +483,7 @@ public class ScreenManager : MonoBehaviour {
     
     audioToggle = FindObjectsOfType(typeof(SoundToggleBtns)) as SoundToggleBtns[];
 
-    foreach(SoundToggleBtns atog in audioToggle) atog.Setup();
+    foreach(SoundToggleBtns toggle in audioToggle) toggle.Setup();
 
     // set the game time to zero to stop all animation
     Time.timeScale = 0;
@@ -710,21 +710,21 @@ public class ScreenManager : MonoBehaviour {
     AudioSource[] allSounds = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
 
     // stop all other audio
-    foreach(AudioSource sounds in allSounds) {
+    foreach(AudioSource sound in allSounds) {
       // Every AudioSource, including this one, is silenced first, and only the named sources are
       // raised again afterwards. So the screen's own sound and music stay audible while everything
       // else goes quiet.
-      sounds.audio.loop = false;
-      sounds.audio.volume = 0;
+      sound.audio.loop = false;
+      sound.audio.volume = 0;
     }
     
     var bgAudio = FindObjectOfType(typeof(bgMusic)) as bgMusic;
-    var bgAu = FindObjectOfType(typeof(bgAmbient)) as bgAmbient;
+    var ambientAudio = FindObjectOfType(typeof(bgAmbient)) as bgAmbient;
     // make the screen manager audio work
     gameObject.audio.volume = GAMESTATE.SFXVOLUME;
     if(bgAudio) bgAudio.audio.volume = GAMESTATE.MUSICVOLUME;
     if(alertController) alertController.audio.volume = GAMESTATE.SFXVOLUME;
-    if(bgAu) bgAu.audio.volume = GAMESTATE.MUSICVOLUME;
+    if(ambientAudio) ambientAudio.audio.volume = GAMESTATE.MUSICVOLUME;
     // The player controller is only set outside the boss intro, so this line assumes a level
     // scene.
     playerController.audio.volume = GAMESTATE.SFXVOLUME;
@@ -747,21 +747,21 @@ public class ScreenManager : MonoBehaviour {
     AudioSource[] allSounds = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
     
     // -start them up
-    foreach(AudioSource sounds in allSounds) sounds.audio.volume = GAMESTATE.SFXVOLUME;
+    foreach(AudioSource sound in allSounds) sound.audio.volume = GAMESTATE.SFXVOLUME;
 
     // turn on the bg music
     var bgAudio = FindObjectOfType(typeof(bgMusic)) as bgMusic;
-    var bgAu = FindObjectOfType(typeof(bgAmbient)) as bgAmbient;
+    var ambientAudio = FindObjectOfType(typeof(bgAmbient)) as bgAmbient;
     
     if(bgAudio) {
       bgAudio.audio.Play();
       bgAudio.audio.loop = true;
       bgAudio.audio.volume = GAMESTATE.MUSICVOLUME;
     }
-    if(bgAu){
-      bgAu.audio.Play();
-      bgAu.audio.loop = true;
-      bgAu.audio.volume = GAMESTATE.MUSICVOLUME;
+    if(ambientAudio){
+      ambientAudio.audio.Play();
+      ambientAudio.audio.loop = true;
+      ambientAudio.audio.volume = GAMESTATE.MUSICVOLUME;
     }
 
     playerController.audio.volume = GAMESTATE.SFXVOLUME;
