@@ -140,10 +140,10 @@ public class StoreController : MonoBehaviour {
 	}
 	
 	public void stopAudio(){
-		AudioSource[] audio = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
-		foreach (AudioSource audioa in audio){
-			audioa.audio.loop = false;
-			audioa.audio.volume = 0;
+		AudioSource[] audioSources = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
+		foreach (AudioSource source in audioSources){
+			source.audio.loop = false;
+			source.audio.volume = 0;
 		}
 		
 		bgMusic bgmusic = FindObjectOfType(typeof(bgMusic)) as bgMusic;
@@ -170,9 +170,9 @@ public class StoreController : MonoBehaviour {
 	}
 	
 	public void startAudio(){
-		AudioSource[] audio = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
-		foreach (AudioSource audioa in audio){
-			audioa.audio.volume = GAMESTATE.SFXVOLUME;
+		AudioSource[] audioSources = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
+		foreach (AudioSource source in audioSources){
+			source.audio.volume = GAMESTATE.SFXVOLUME;
 		}
 		
 		bgMusic bgmusic = FindObjectOfType(typeof(bgMusic)) as bgMusic;
@@ -463,8 +463,7 @@ public class StoreController : MonoBehaviour {
 		
 		yield return null;
 		
-		String SWITCH1 = state;
-		switch (SWITCH1){
+		switch (state){
 			case "Health":
 				healthScreen.SetActiveRecursively(true);
 				healthBtn.SendMessage("activate");
