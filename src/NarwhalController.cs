@@ -31,9 +31,9 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void Start()
     {
-        cameraScript = ((UnityEngine.Component) UnityEngine.Camera.main).GetComponent("CameraControllerMain") as CameraControllerMain;
+        cameraScript = UnityEngine.Camera.main.GetComponent("CameraControllerMain") as CameraControllerMain;
         ignoreCollision(theCollider, "invWallObjects");
-        defaultPositionY = ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.position.y;
+        defaultPositionY = transform.parent.transform.position.y;
         UnityEngine.GameObject lvMan = UnityEngine.GameObject.Find("_LEVELMANAGER");
         LevelScript = lvMan.GetComponent("LvManager") as LvManager;
         useRigidbody = false;
@@ -51,7 +51,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
             directionChange = 1;
             gravityCutoff = 0.5f;
         }
-        if (!(((UnityEngine.Component) this).transform.position.y <= gravityCutoff) && isBOSS)
+        if (!(transform.position.y <= gravityCutoff) && isBOSS)
         {
             bossRigidbody.useGravity = true;
         }
@@ -67,7 +67,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
             // twice as hard as one 5 units away.
             if (!(bossRigidbody.velocity.magnitude >= 15))
             {
-                direction = target.transform.position - ((UnityEngine.Component) this).transform.position;
+                direction = target.transform.position - transform.position;
                 direction *= directionChange;
                 bossRigidbody.AddForce(direction * bossSpeed);
             }
@@ -76,12 +76,12 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         {
             if (useRigidbody && isDead)
             {
-                dist = UnityEngine.Vector3.Distance(((UnityEngine.Component) this).transform.position, target.transform.position);
+                dist = UnityEngine.Vector3.Distance(transform.position, target.transform.position);
                 // After death the creature keeps drifting toward the player but stops pushing once
                 // within 5 units.
                 if (!(bossRigidbody.velocity.magnitude >= 15) && !(dist <= 5))
                 {
-                    direction = target.transform.position - ((UnityEngine.Component) this).transform.position;
+                    direction = target.transform.position - transform.position;
                     direction *= directionChange;
                     bossRigidbody.AddForce(direction * bossSpeed);
                 }
@@ -146,10 +146,10 @@ public class NarwhalController : UnityEngine.MonoBehaviour
             if (!(currentPosition.x <= lastPosition.x))
             {
                 // Lerping by 0.5*deltaTime each step closes about 1% of the gap per 0.02 s step.
-                lerpX = UnityEngine.Mathf.Lerp(((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.position.x, target.transform.position.x, 0.5f * UnityEngine.Time.deltaTime);
-                newPositionX = ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.position;
+                lerpX = UnityEngine.Mathf.Lerp(transform.parent.transform.position.x, target.transform.position.x, 0.5f * UnityEngine.Time.deltaTime);
+                newPositionX = transform.parent.transform.position;
                 newPositionX.x = lerpX;
-                ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.position = newPositionX;
+                transform.parent.transform.position = newPositionX;
                 lastPosition = currentPosition;
             }
         }
@@ -161,10 +161,10 @@ public class NarwhalController : UnityEngine.MonoBehaviour
             {
                 currentPosition = target.transform.position;
             }
-            lerpZ = UnityEngine.Mathf.Lerp(((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.position.z, target.transform.position.z, UnityEngine.Time.deltaTime);
-            newPositionZ = ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.position;
+            lerpZ = UnityEngine.Mathf.Lerp(transform.parent.transform.position.z, target.transform.position.z, UnityEngine.Time.deltaTime);
+            newPositionZ = transform.parent.transform.position;
             newPositionZ.z = lerpZ;
-            ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.position = newPositionZ;
+            transform.parent.transform.position = newPositionZ;
             lastPosition = currentPosition;
         }
     }
@@ -185,7 +185,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         health = 100;
         healthController.setHealth((float) health);
         healthController.animateIn();
-        ((UnityEngine.Component) this).transform.localScale = new UnityEngine.Vector3((float) 1, (float) 1, (float) 1);
+        transform.localScale = new UnityEngine.Vector3((float) 1, (float) 1, (float) 1);
         followPlayerX = false;
         followPlayerZ = false;
         // The rigidbody is added to the parent, and only once. Later calls reuse the existing one.
@@ -196,9 +196,9 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         useRigidbody = true;
         facePlayer = false;
         faceDirection = true;
-        ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.localScale = new UnityEngine.Vector3((float) 1, (float) 1, (float) 1);
+        transform.parent.transform.localScale = new UnityEngine.Vector3((float) 1, (float) 1, (float) 1);
         UnityEngine.Vector3 NewPosition = arenaLocations[(int)(1)].position;
-        ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.position = NewPosition;
+        transform.parent.transform.position = NewPosition;
         taunt();
     }
 
@@ -215,33 +215,33 @@ public class NarwhalController : UnityEngine.MonoBehaviour
             setupBoss();
             ((UnityEngine.Behaviour) shadow).enabled = true;
             bossSpeed += 7;
-            ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).animation.Stop();
-            ((UnityEngine.Component) this).animation.Stop();
+            transform.parent.animation.Stop();
+            animation.Stop();
             // Removing PickupItems and retagging as boss-narwhal ties in with fireProjectile,
             // which ignores collisions with that tag.
-            UnityEngine.Object.Destroy((UnityEngine.Object) ((UnityEngine.Component) this).GetComponent("PickupItems"));
-            ((UnityEngine.Component) this).gameObject.tag = "boss-narwhal";
+            UnityEngine.Object.Destroy(GetComponent("PickupItems"));
+            gameObject.tag = "boss-narwhal";
             taunt();
         }
         else
         {
-            ((UnityEngine.Component) this).transform.localScale = new UnityEngine.Vector3((float) 0.75, (float) 0.75, (float) 0.75);
+            transform.localScale = new UnityEngine.Vector3((float) 0.75, (float) 0.75, (float) 0.75);
         }
     }
 
     public virtual void stopAudio()
     {
-        ((UnityEngine.Component) this).audio.Pause();
+        audio.Pause();
         audioMain.Pause();
-        ((UnityEngine.Component) this).audio.volume = (float) 0;
+        audio.volume = (float) 0;
         audioMain.volume = (float) 0;
     }
 
     public virtual void startAudio()
     {
-        ((UnityEngine.Component) this).audio.Play();
+        audio.Play();
         audioMain.Play();
-        ((UnityEngine.Component) this).audio.volume = GAMESTATE.SFXVOLUME;
+        audio.volume = GAMESTATE.SFXVOLUME;
         audioMain.volume = GAMESTATE.SFXVOLUME;
     }
 
@@ -251,7 +251,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void addRigidBody()
     {
-        bossRigidbody = (UnityEngine.Rigidbody) (object) ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).gameObject.AddComponent(typeof(UnityEngine.Rigidbody));
+        bossRigidbody = (UnityEngine.Rigidbody) (object) transform.parent.gameObject.AddComponent(typeof(UnityEngine.Rigidbody));
         bossRigidbody.mass = (float) 10;
         bossRigidbody.drag = (float) 1;
         bossRigidbody.angularDrag = 0.05f;
@@ -263,7 +263,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     {
         setState("attacking");
         directionChange = 1;
-        ((UnityEngine.Component) this).animation.Play("attack");
+        animation.Play("attack");
         StartCoroutine_Auto(attackLoop());
     }
 
@@ -274,9 +274,9 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     public virtual System.Collections.IEnumerator attackLoop()
     {
         Jump((float) 25);
-        ((UnityEngine.Component) this).audio.clip = clickSound;
-        ((UnityEngine.Component) this).audio.Play();
-        ((UnityEngine.Component) this).audio.loop = false;
+        audio.clip = clickSound;
+        audio.Play();
+        audio.loop = false;
         yield return new UnityEngine.WaitForSeconds((float) 2);
         redoAttack();
     }
@@ -295,7 +295,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         directionChange = 1;
         faceDirection = true;
         facePlayer = false;
-        ((UnityEngine.Component) this).animation.Play("flop");
+        animation.Play("flop");
         StartCoroutine_Auto(jumpLoop());
     }
 
@@ -320,44 +320,44 @@ public class NarwhalController : UnityEngine.MonoBehaviour
 
     public virtual void Jump(float amount)
     {
-        bossRigidbody.AddForce(((UnityEngine.Component) this).transform.up * amount, UnityEngine.ForceMode.Impulse);
+        bossRigidbody.AddForce(transform.up * amount, UnityEngine.ForceMode.Impulse);
     }
 
     public virtual void taunt()
     {
         setState("taunting");
         directionChange = 1;
-        ((UnityEngine.Component) this).audio.clip = laughSound;
-        ((UnityEngine.Component) this).audio.Play();
-        ((UnityEngine.Component) this).audio.loop = false;
-        ((UnityEngine.Component) this).animation.wrapMode = UnityEngine.WrapMode.Loop;
-        ((UnityEngine.Component) this).animation.Play("taunt");
+        audio.clip = laughSound;
+        audio.Play();
+        audio.loop = false;
+        animation.wrapMode = UnityEngine.WrapMode.Loop;
+        animation.Play("taunt");
     }
 
     public virtual void idle()
     {
         setState("idle");
         directionChange = 1;
-        ((UnityEngine.Component) this).audio.clip = clickSound;
-        ((UnityEngine.Component) this).audio.Play();
-        ((UnityEngine.Component) this).audio.loop = false;
-        ((UnityEngine.Component) this).animation.wrapMode = UnityEngine.WrapMode.Loop;
-        ((UnityEngine.Component) this).animation.Play("idle");
+        audio.clip = clickSound;
+        audio.Play();
+        audio.loop = false;
+        animation.wrapMode = UnityEngine.WrapMode.Loop;
+        animation.Play("idle");
     }
 
     public virtual System.Collections.IEnumerator hide()
     {
         canAttack = false;
-        ((UnityEngine.Component) this).animation.Stop();
-        ((UnityEngine.Component) this).animation.wrapMode = UnityEngine.WrapMode.ClampForever;
-        ((UnityEngine.Component) this).animation.PlayQueued("hide", UnityEngine.QueueMode.PlayNow);
-        yield return new UnityEngine.WaitForSeconds(((UnityEngine.Component) this).animation.clip.length);
+        animation.Stop();
+        animation.wrapMode = UnityEngine.WrapMode.ClampForever;
+        animation.PlayQueued("hide", UnityEngine.QueueMode.PlayNow);
+        yield return new UnityEngine.WaitForSeconds(animation.clip.length);
     }
 
     public virtual System.Collections.IEnumerator appear()
     {
-        ((UnityEngine.Component) this).animation.wrapMode = UnityEngine.WrapMode.ClampForever;
-        ((UnityEngine.Component) this).animation.PlayQueued("appear", UnityEngine.QueueMode.PlayNow);
+        animation.wrapMode = UnityEngine.WrapMode.ClampForever;
+        animation.PlayQueued("appear", UnityEngine.QueueMode.PlayNow);
         yield return new UnityEngine.WaitForSeconds((float) 1);
     }
 
@@ -378,18 +378,18 @@ public class NarwhalController : UnityEngine.MonoBehaviour
 
     public virtual System.Collections.IEnumerator dive()
     {
-        ((UnityEngine.Component) this).animation.Stop();
-        ((UnityEngine.Component) this).animation.wrapMode = UnityEngine.WrapMode.Loop;
-        ((UnityEngine.Component) this).animation.Play("dive");
+        animation.Stop();
+        animation.wrapMode = UnityEngine.WrapMode.Loop;
+        animation.Play("dive");
         yield return new UnityEngine.WaitForSeconds(0.5f);
-        ((UnityEngine.Component) this).audio.clip = screechSound;
-        ((UnityEngine.Component) this).audio.Play();
-        ((UnityEngine.Component) this).audio.loop = false;
+        audio.clip = screechSound;
+        audio.Play();
+        audio.loop = false;
     }
 
     public virtual void splashWater()
     {
-        UnityEngine.GameObject splashInstance = ((UnityEngine.GameObject) UnityEngine.Object.Instantiate(waterSplash, ((UnityEngine.Component) this).transform.position, ((UnityEngine.Component) this).transform.rotation)) as UnityEngine.GameObject;
+        UnityEngine.GameObject splashInstance = ((UnityEngine.GameObject) UnityEngine.Object.Instantiate(waterSplash, transform.position, transform.rotation)) as UnityEngine.GameObject;
         splashInstance.transform.rotation = UnityEngine.Quaternion.Euler((float) 0, (float) 90, (float) 0);
     }
 
@@ -431,9 +431,9 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         }
         if ((bool) (UnityEngine.Object) hitSound && isAttackable)
         {
-            ((UnityEngine.Component) this).audio.clip = hitSound;
-            ((UnityEngine.Component) this).audio.Play();
-            ((UnityEngine.Component) this).audio.loop = false;
+            audio.clip = hitSound;
+            audio.Play();
+            audio.loop = false;
         }
         // A zero or positive amount never kills. Health is clamped to 0 so the health bar never
         // gets a negative value.
@@ -481,7 +481,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     public virtual void FacePlayer()
     {
         UnityEngine.Vector3 position = target.transform.position;
-        ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.rotation = UnityEngine.Quaternion.Slerp(((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.rotation, UnityEngine.Quaternion.LookRotation(target.transform.position - ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.position), UnityEngine.Time.deltaTime * attackRotateSpeed);
+        transform.parent.transform.rotation = UnityEngine.Quaternion.Slerp(transform.parent.transform.rotation, UnityEngine.Quaternion.LookRotation(target.transform.position - transform.parent.transform.position), UnityEngine.Time.deltaTime * attackRotateSpeed);
     }
 
     /// <summary>
@@ -570,7 +570,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
             for (; index < list.Length; ++index)
             {
                 current = (UnityEngine.GameObject) list[index];
-                if ((bool) (UnityEngine.Object) current.GetComponent("Collider") && (UnityEngine.Object) current != (UnityEngine.Object) ((UnityEngine.Component) this).gameObject)
+                if ((bool) (UnityEngine.Object) current.GetComponent("Collider") && (UnityEngine.Object) current != gameObject)
                 {
                     UnityEngine.Physics.IgnoreCollision(objectMain, current.collider);
                 }
@@ -582,9 +582,9 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     {
         // The player takes an integer 5 to 9 per trigger entry, because the int overload of Range
         // excludes its upper bound.
-        if (((UnityEngine.Component) other).gameObject.tag == "Player" && !isDead)
+        if (other.gameObject.tag == "Player" && !isDead)
         {
-            ((UnityEngine.Component) other).gameObject.SendMessage("ApplyDamage", UnityEngine.Random.Range((int) 5, (int) 10));
+            other.gameObject.SendMessage("ApplyDamage", UnityEngine.Random.Range((int) 5, (int) 10));
         }
     }
 
@@ -595,14 +595,14 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     public virtual System.Collections.IEnumerator Die()
     {
         isDead = true;
-        ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).animation.PlayQueued("narwhal-shrink", UnityEngine.QueueMode.PlayNow);
+        transform.parent.animation.PlayQueued("narwhal-shrink", UnityEngine.QueueMode.PlayNow);
         ((UnityEngine.Behaviour) shadow).enabled = false;
         destroyMinions();
         audioMain.clip = screechSound;
         audioMain.Play();
         yield return StartCoroutine_Auto(blastFireworks());
         LevelScript.StartCoroutine_Auto(LevelScript.winLevel());
-        UnityEngine.Object.Destroy((UnityEngine.Object) ((UnityEngine.Component) this).gameObject);
+        UnityEngine.Object.Destroy(gameObject);
     }
 
     /// <summary>
@@ -619,8 +619,8 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         {
             yield return new UnityEngine.WaitForSeconds(0.3f);
             ((UnityEngine.ParticleEmitter) list[index].GetComponent(typeof(UnityEngine.ParticleEmitter))).emit = true;
-            ((UnityEngine.Component) this).audio.clip = fireworksSound;
-            ((UnityEngine.Component) this).audio.Play();
+            audio.clip = fireworksSound;
+            audio.Play();
             index++;
         }
         yield return new UnityEngine.WaitForSeconds((float) 1);
