@@ -14,10 +14,10 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         health = 100;
         attackTimeDelta = 5f;
         attackRotateSpeed = 80f;
-        damageMin = (float) 3;
-        damageMax = (float) 20;
+        damageMin = 3;
+        damageMax = 20;
         continousAttackLimit = 3;
-        projectileVelocity = (float) 3;
+        projectileVelocity = 3;
         colors = new UnityEngine.Color[2];
         gravityCutoff = -0.45f;
         canAttack = true;
@@ -99,7 +99,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         switchTimer += UnityEngine.Time.deltaTime;
         if (switchTimer > 10)
         {
-            switchTimer = (int) 0;
+            switchTimer = 0;
             switchReady = true;
         }
         if (isBOSS && switchReady)
@@ -183,21 +183,21 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         continousAttack = true;
         continousAttackNumber = 0;
         health = 100;
-        healthController.setHealth((float) health);
+        healthController.setHealth(health);
         healthController.animateIn();
-        transform.localScale = new UnityEngine.Vector3((float) 1, (float) 1, (float) 1);
+        transform.localScale = new UnityEngine.Vector3(1, 1, 1);
         followPlayerX = false;
         followPlayerZ = false;
         // The rigidbody is added to the parent, and only once. Later calls reuse the existing one.
-        if (!((bool) (UnityEngine.Object) bossRigidbody))
+        if (!bossRigidbody)
         {
             addRigidBody();
         }
         useRigidbody = true;
         facePlayer = false;
         faceDirection = true;
-        transform.parent.transform.localScale = new UnityEngine.Vector3((float) 1, (float) 1, (float) 1);
-        UnityEngine.Vector3 NewPosition = arenaLocations[(int)(1)].position;
+        transform.parent.transform.localScale = new UnityEngine.Vector3(1, 1, 1);
+        UnityEngine.Vector3 NewPosition = arenaLocations[1].position;
         transform.parent.transform.position = NewPosition;
         taunt();
     }
@@ -213,7 +213,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         {
             isDead = false;
             setupBoss();
-            ((UnityEngine.Behaviour) shadow).enabled = true;
+            shadow.enabled = true;
             bossSpeed += 7;
             transform.parent.animation.Stop();
             animation.Stop();
@@ -225,7 +225,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         }
         else
         {
-            transform.localScale = new UnityEngine.Vector3((float) 0.75, (float) 0.75, (float) 0.75);
+            transform.localScale = new UnityEngine.Vector3(0.75f, 0.75f, 0.75f);
         }
     }
 
@@ -233,8 +233,8 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     {
         audio.Pause();
         audioMain.Pause();
-        audio.volume = (float) 0;
-        audioMain.volume = (float) 0;
+        audio.volume = 0;
+        audioMain.volume = 0;
     }
 
     public virtual void startAudio()
@@ -251,9 +251,9 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void addRigidBody()
     {
-        bossRigidbody = (UnityEngine.Rigidbody) (object) transform.parent.gameObject.AddComponent(typeof(UnityEngine.Rigidbody));
-        bossRigidbody.mass = (float) 10;
-        bossRigidbody.drag = (float) 1;
+        bossRigidbody = (UnityEngine.Rigidbody) transform.parent.gameObject.AddComponent(typeof(UnityEngine.Rigidbody));
+        bossRigidbody.mass = 10;
+        bossRigidbody.drag = 1;
         bossRigidbody.angularDrag = 0.05f;
         bossRigidbody.useGravity = false;
         bossRigidbody.constraints = UnityEngine.RigidbodyConstraints.FreezeRotationX;
@@ -273,11 +273,11 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual System.Collections.IEnumerator attackLoop()
     {
-        Jump((float) 25);
+        Jump(25);
         audio.clip = clickSound;
         audio.Play();
         audio.loop = false;
-        yield return new UnityEngine.WaitForSeconds((float) 2);
+        yield return new UnityEngine.WaitForSeconds(2);
         redoAttack();
     }
 
@@ -305,7 +305,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual System.Collections.IEnumerator jumpLoop()
     {
-        Jump((float) 150);
+        Jump(150);
         yield return new UnityEngine.WaitForSeconds(1.5f);
         redoJump();
     }
@@ -358,7 +358,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     {
         animation.wrapMode = UnityEngine.WrapMode.ClampForever;
         animation.PlayQueued("appear", UnityEngine.QueueMode.PlayNow);
-        yield return new UnityEngine.WaitForSeconds((float) 1);
+        yield return new UnityEngine.WaitForSeconds(1);
     }
 
     /// <summary>
@@ -371,8 +371,8 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         faceDirection = true;
         facePlayer = false;
         directionChange = -1;
-        yield return new UnityEngine.WaitForSeconds((float) 3);
-        switchTimer = (int) 8;
+        yield return new UnityEngine.WaitForSeconds(3);
+        switchTimer = 8;
         directionChange = 1;
     }
 
@@ -389,8 +389,8 @@ public class NarwhalController : UnityEngine.MonoBehaviour
 
     public virtual void splashWater()
     {
-        UnityEngine.GameObject splashInstance = ((UnityEngine.GameObject) UnityEngine.Object.Instantiate(waterSplash, transform.position, transform.rotation)) as UnityEngine.GameObject;
-        splashInstance.transform.rotation = UnityEngine.Quaternion.Euler((float) 0, (float) 90, (float) 0);
+        UnityEngine.GameObject splashInstance = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(waterSplash, transform.position, transform.rotation);
+        splashInstance.transform.rotation = UnityEngine.Quaternion.Euler(0, 90, 0);
     }
 
     /// <summary>
@@ -412,7 +412,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
             continousAttackNumber++;
             if (continousAttackNumber >= continousAttackLimit)
             {
-                continousAttackNumber = (int) 0;
+                continousAttackNumber = 0;
                 if (isBOSS)
                 {
                     // For the boss the retreat is hideAppear, which reverses the chase and does
@@ -429,7 +429,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         {
             return;
         }
-        if ((bool) (UnityEngine.Object) hitSound && isAttackable)
+        if (hitSound && isAttackable)
         {
             audio.clip = hitSound;
             audio.Play();
@@ -440,13 +440,13 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         health += amount;
         if (health <= 0 && !isDead)
         {
-            health = (int) 0;
+            health = 0;
             // isDead is set inside Die on its first step. The !isDead test here, plus the early
             // return above, keeps Die from being started twice.
             StartCoroutine_Auto(Die());
         }
         // The raw (negative) amount goes to the health bar, not the new total.
-        healthController.updateHealth((float) amount);
+        healthController.updateHealth(amount);
         StartCoroutine_Auto(flashBoss());
         // Without continuous attack, every hit makes the creature hide, and hide also clears
         // canAttack.
@@ -470,9 +470,9 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         while (i < 0.05f)
         {
             i += UnityEngine.Time.deltaTime;
-            bossMesh.renderer.materials[(int)(0)].color = colors[(int)(1)];
+            bossMesh.renderer.materials[0].color = colors[1];
             yield return new UnityEngine.WaitForSeconds(0.1f);
-            bossMesh.renderer.materials[(int)(0)].color = colors[(int)(0)];
+            bossMesh.renderer.materials[0].color = colors[0];
             yield return new UnityEngine.WaitForSeconds(0.1f);
         }
         isAttackable = true;
@@ -493,7 +493,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         UnityEngine.Vector3 vel = bossRigidbody.velocity;
         if (!(vel.sqrMagnitude <= 3))
         {
-            bossRigidbody.rotation = UnityEngine.Quaternion.Slerp(bossRigidbody.rotation, UnityEngine.Quaternion.LookRotation(vel.normalized), UnityEngine.Time.deltaTime * (float) 10);
+            bossRigidbody.rotation = UnityEngine.Quaternion.Slerp(bossRigidbody.rotation, UnityEngine.Quaternion.LookRotation(vel.normalized), UnityEngine.Time.deltaTime * 10);
         }
     }
 
@@ -504,7 +504,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual System.Collections.IEnumerator fireProjectile()
     {
-        UnityEngine.GameObject instantiatedProjectile = ((UnityEngine.GameObject) UnityEngine.Object.Instantiate(blastProjectile, horn.transform.position, UnityEngine.Quaternion.identity)) as UnityEngine.GameObject;
+        UnityEngine.GameObject instantiatedProjectile = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(blastProjectile, horn.transform.position, UnityEngine.Quaternion.identity);
         UnityEngine.Vector3 targetDirection = target.transform.position - horn.transform.position;
         UnityEngine.Physics.IgnoreCollision(instantiatedProjectile.collider, theCollider);
         ignoreCollision(instantiatedProjectile.collider, "invWall");
@@ -517,7 +517,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
             i += UnityEngine.Time.deltaTime;
             yield return null;
         }
-        if ((bool) (UnityEngine.Object) instantiatedProjectile.rigidbody)
+        if (instantiatedProjectile.rigidbody)
         {
             instantiatedProjectile.rigidbody.velocity = targetDirection * projectileVelocity;
         }
@@ -570,7 +570,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
             for (; index < list.Length; ++index)
             {
                 current = (UnityEngine.GameObject) list[index];
-                if ((bool) (UnityEngine.Object) current.GetComponent("Collider") && (UnityEngine.Object) current != gameObject)
+                if (current.GetComponent("Collider") && current != gameObject)
                 {
                     UnityEngine.Physics.IgnoreCollision(objectMain, current.collider);
                 }
@@ -584,7 +584,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         // excludes its upper bound.
         if (other.gameObject.tag == "Player" && !isDead)
         {
-            other.gameObject.SendMessage("ApplyDamage", UnityEngine.Random.Range((int) 5, (int) 10));
+            other.gameObject.SendMessage("ApplyDamage", UnityEngine.Random.Range(5, 10));
         }
     }
 
@@ -596,7 +596,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     {
         isDead = true;
         transform.parent.animation.PlayQueued("narwhal-shrink", UnityEngine.QueueMode.PlayNow);
-        ((UnityEngine.Behaviour) shadow).enabled = false;
+        shadow.enabled = false;
         destroyMinions();
         audioMain.clip = screechSound;
         audioMain.Play();
@@ -623,7 +623,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
             audio.Play();
             index++;
         }
-        yield return new UnityEngine.WaitForSeconds((float) 1);
+        yield return new UnityEngine.WaitForSeconds(1);
     }
 
     /// <summary>
