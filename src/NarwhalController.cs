@@ -529,8 +529,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void setState(string state)
     {
-        string currentState = state;
-        if (currentState == ("taunting"))
+        if (state == ("taunting"))
         {
             isAttacking = false;
             isJumping = false;
@@ -538,7 +537,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         }
         else
         {
-            if (currentState == ("attacking"))
+            if (state == ("attacking"))
             {
                 isAttacking = true;
                 isJumping = false;
@@ -546,7 +545,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
             }
             else
             {
-                if (currentState == ("jumping"))
+                if (state == ("jumping"))
                 {
                     isJumping = true;
                     isAttacking = false;
@@ -566,10 +565,9 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         {
             UnityEngine.GameObject current = default(UnityEngine.GameObject);
             int index = 0;
-            UnityEngine.GameObject[] list = objects;
-            for (; index < list.Length; ++index)
+            for (; index < objects.Length; ++index)
             {
-                current = (UnityEngine.GameObject) list[index];
+                current = objects[index];
                 if (current.GetComponent("Collider") && current != gameObject)
                 {
                     UnityEngine.Physics.IgnoreCollision(objectMain, current.collider);
@@ -613,12 +611,11 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     {
         UnityEngine.GameObject[] fireworks = UnityEngine.GameObject.FindGameObjectsWithTag("fireworks");
         int index = 0;
-        UnityEngine.GameObject[] list = fireworks;
-        int count = list.Length;
+        int count = fireworks.Length;
         while (index < count)
         {
             yield return new UnityEngine.WaitForSeconds(0.3f);
-            ((UnityEngine.ParticleEmitter) list[index].GetComponent(typeof(UnityEngine.ParticleEmitter))).emit = true;
+            ((UnityEngine.ParticleEmitter) fireworks[index].GetComponent(typeof(UnityEngine.ParticleEmitter))).emit = true;
             audio.clip = fireworksSound;
             audio.Play();
             index++;
@@ -636,10 +633,9 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         {
             UnityEngine.GameObject igloo = default(UnityEngine.GameObject);
             int iglooIndex = 0;
-            UnityEngine.GameObject[] iglooList = igloos;
-            for (; iglooIndex < iglooList.Length; ++iglooIndex)
+            for (; iglooIndex < igloos.Length; ++iglooIndex)
             {
-                igloo = (UnityEngine.GameObject) iglooList[iglooIndex];
+                igloo = igloos[iglooIndex];
                 igloo.SendMessage("die");
             }
         }
@@ -647,10 +643,9 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         {
             UnityEngine.GameObject spawnZone = default(UnityEngine.GameObject);
             int spawnIndex = 0;
-            UnityEngine.GameObject[] spawnList = spawnZones;
-            for (; spawnIndex < spawnList.Length; ++spawnIndex)
+            for (; spawnIndex < spawnZones.Length; ++spawnIndex)
             {
-                spawnZone = (UnityEngine.GameObject) spawnList[spawnIndex];
+                spawnZone = spawnZones[spawnIndex];
                 spawnZone.SendMessage("die");
             }
         }
