@@ -466,10 +466,10 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     public virtual System.Collections.IEnumerator flashBoss()
     {
         isAttackable = false;
-        float i = 0;
-        while (i < 0.05f)
+        float timer = 0;
+        while (timer < 0.05f)
         {
-            i += UnityEngine.Time.deltaTime;
+            timer += UnityEngine.Time.deltaTime;
             bossMesh.renderer.materials[0].color = colors[1];
             yield return new UnityEngine.WaitForSeconds(0.1f);
             bossMesh.renderer.materials[0].color = colors[0];
@@ -510,11 +510,11 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         ignoreCollision(instantiatedProjectile.collider, "invWall");
         ignoreCollision(instantiatedProjectile.collider, "invWallObjects");
         ignoreCollision(instantiatedProjectile.collider, "boss-narwhal");
-        float i = 0;
-        while (i < 0.25f)
+        float timer = 0;
+        while (timer < 0.25f)
         {
             instantiatedProjectile.transform.position = horn.transform.position;
-            i += UnityEngine.Time.deltaTime;
+            timer += UnityEngine.Time.deltaTime;
             yield return null;
         }
         if (instantiatedProjectile.rigidbody)
