@@ -346,7 +346,7 @@ public class NarwhalControllerBAK : MonoBehaviour
 	public virtual IEnumerator fireProjectile()
 	{
 		GameObject instantiatedProjectile = Instantiate(blastProjectile, horn.transform.position, Quaternion.identity) as GameObject;
-		Vector3 targobjectDirection = target.transform.position - horn.transform.position;
+		Vector3 targetDirection = target.transform.position - horn.transform.position;
 		Physics.IgnoreCollision(instantiatedProjectile.GetComponent<Collider>(), theCollider);
 		ignoreCollision(instantiatedProjectile.GetComponent<Collider>(), "invWall");
 		ignoreCollision(instantiatedProjectile.GetComponent<Collider>(), "invWallObjects");
@@ -357,15 +357,14 @@ public class NarwhalControllerBAK : MonoBehaviour
 			yield return null;
 		}
 		if (instantiatedProjectile.GetComponent<Rigidbody>()) {
-			instantiatedProjectile.GetComponent<Rigidbody>().velocity = targobjectDirection * projectileVelocity;
+			instantiatedProjectile.GetComponent<Rigidbody>().velocity = targetDirection * projectileVelocity;
 		}
 	}
 
 	public virtual void  setState(string state)
 	{
-		string s = state;
 
-		switch (s) {
+		switch (state) {
 			case "idle":
 				isIdle = true;
 				isAttacking = false;
