@@ -22,7 +22,7 @@ public class HealthGUIController : MonoBehaviour {
 	public void Start() {
 		GameObject gameStateObject = GameObject.Find ("__GAMESTATE");
 		gameState = gameStateObject.GetComponent ("GAMESTATE") as GAMESTATE;
-		playerInvo = (PlayerInventory)FindObjectOfType(typeof(PlayerInventory)) as PlayerInventory;
+		playerInvo = (PlayerInventory)FindObjectOfType(typeof(PlayerInventory));
 		playerControllerScript = GameObject.FindWithTag ("Player").GetComponent(typeof(PlayerController));
 		playerStatusScript = GameObject.FindWithTag ("Player").GetComponent(typeof(PlayerStatus));
 		

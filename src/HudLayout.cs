@@ -12,7 +12,7 @@ public class HudLayout : MonoBehaviour
     public virtual void Start()
     {
         // The Player is optional here; without one, playerController stays null.
-        if((bool)(GameObject.FindWithTag("Player")))
+        if(GameObject.FindWithTag("Player"))
         {
             playerController = (PlayerController)GameObject.FindWithTag("Player").GetComponent(typeof(PlayerController));
         }

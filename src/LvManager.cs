@@ -193,14 +193,14 @@ public class LvManager : MonoBehaviour
 	}
 	public virtual void  resetObjectPositions()
 	{
-		ResetPosition[] resetPositions = (ResetPosition[])(FindObjectsOfType(typeof(ResetPosition))) as ResetPosition[];
+		ResetPosition[] resetPositions = (ResetPosition[])(FindObjectsOfType(typeof(ResetPosition)));
 		foreach(ResetPosition resetPos in resetPositions)
 			resetPos.resetPositionRotation();
 	}
 	public virtual void  resetTriggers()
 	{
-		TriggerIceCycleDrop[] iceCycleDrops = (TriggerIceCycleDrop[])(FindObjectsOfType(typeof(TriggerIceCycleDrop))) as TriggerIceCycleDrop[];
-		TriggerRockDrop[] rockDrops = (TriggerRockDrop[])(FindObjectsOfType(typeof(TriggerRockDrop))) as TriggerRockDrop[];
+		TriggerIceCycleDrop[] iceCycleDrops = (TriggerIceCycleDrop[])(FindObjectsOfType(typeof(TriggerIceCycleDrop)));
+		TriggerRockDrop[] rockDrops = (TriggerRockDrop[])(FindObjectsOfType(typeof(TriggerRockDrop)));
 		foreach(var icePosDrop in iceCycleDrops)
 			icePosDrop.isActive = true;
 		foreach(var rockPosDrop in rockDrops)

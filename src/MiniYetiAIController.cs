@@ -42,12 +42,12 @@ public class MiniYetiAIController : MonoBehaviour
 	//^^^^^^^-----instance references end here----^^^^^^^^^^^
 	public virtual IEnumerator Start()
 	{
-		if(!(bool)target)
+		if(!target)
 			target = GameObject.FindWithTag("Player").transform;
 		playerStatus = target.GetComponent("PlayerStatus") as PlayerStatus;
 		var gameStateObj = GameObject.Find("__GAMESTATE");
-		gameState = (GAMESTATE)gameStateObj.GetComponent("GAMESTATE") as GAMESTATE;
-		characterController = (CharacterController)(GetComponent(typeof(CharacterController))) as CharacterController;
+		gameState = gameStateObj.GetComponent("GAMESTATE") as GAMESTATE;
+		characterController = (CharacterController)(GetComponent(typeof(CharacterController)));
 		audio.volume = GAMESTATE.SFXVOLUME;
 		// Attack loops until the mini-yeti is dead, so this wait ends with its death and the code
 		// after it runs only then.
@@ -68,7 +68,7 @@ public class MiniYetiAIController : MonoBehaviour
 			time += Time.deltaTime;
 			// Turning is limited to attackRotateSpeed degrees per second. The full angle to the
 			// target is returned and used below to scale speed.
-			angle = Mathf.Abs((float)FacePlayer(target.position,attackRotateSpeed));
+			angle = Mathf.Abs(FacePlayer(target.position,attackRotateSpeed));
 			// Speed depends on how far off the target is. Facing it gives 1, 45° off gives 0.5,
 			// and 90° or more gives 0.
 			move = Mathf.Clamp01((90-angle)/90);
