@@ -42,11 +42,10 @@ public class MountianExplode : UnityEngine.MonoBehaviour
     public System.Collections.IEnumerator blastRocks()
     {
         int i = 0;
-        RollingRock[] rockList = rocks;
         // Rocks drop 0.5 seconds apart, so ten rocks take about 5 seconds in all.
-        while (i < ((System.Array)rockList).Length)
+        while (i < rocks.Length)
         {
-            RollingRock rock = rockList[i];
+            RollingRock rock = rocks[i];
             rock.StartCoroutine(rock.dropAndDestroy());
             yield return new UnityEngine.WaitForSeconds(0.5f);
             i += 1;
@@ -56,10 +55,9 @@ public class MountianExplode : UnityEngine.MonoBehaviour
     public System.Collections.IEnumerator blastFireworks()
     {
         int i = 0;
-        UnityEngine.ParticleEmitter[] fireworkList = fireworks;
-        while (i < ((System.Array)fireworkList).Length)
+        while (i < fireworks.Length)
         {
-            UnityEngine.ParticleEmitter firework = fireworkList[i];
+            UnityEngine.ParticleEmitter firework = fireworks[i];
             firework.emit = true;
             // Every firework replays the same clip on audio2, which cuts off the previous sound
             // because the emitters are 0.3 seconds apart.
