@@ -237,11 +237,11 @@ public class GUI_LevelSelect_Screen : MonoBehaviour {
 	/// </summary>
 	public void starMaker(GameObject levelBtn, int starNum){
 		GameObject[] starHolder = new GameObject[5];
-		starHolder[0] = levelBtn.transform.Find("star1").gameObject as GameObject;
-		starHolder[1] = levelBtn.transform.Find("star2").gameObject as GameObject;
-		starHolder[2] = levelBtn.transform.Find("star3").gameObject as GameObject;
-		starHolder[3] = levelBtn.transform.Find("star4").gameObject as GameObject;
-		starHolder[4] = levelBtn.transform.Find("star5").gameObject as GameObject;
+		starHolder[0] = levelBtn.transform.Find("star1").gameObject;
+		starHolder[1] = levelBtn.transform.Find("star2").gameObject;
+		starHolder[2] = levelBtn.transform.Find("star3").gameObject;
+		starHolder[3] = levelBtn.transform.Find("star4").gameObject;
+		starHolder[4] = levelBtn.transform.Find("star5").gameObject;
 		
 		// Offsets the texture to the lit-star frame; stars past starNum keep their default frame.
 		Vector2 textureOffsetVar = new Vector2(-0.044f,0);
