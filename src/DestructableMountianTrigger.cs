@@ -78,11 +78,11 @@ public class DestructableMountianTrigger : MonoBehaviour
             randomItemLocation.z += UnityEngine.Random.Range(- 1,1);
             Quaternion randomRotation = Quaternion.Euler(0,UnityEngine.Random.Range(0,360),0);
             GameObject fragInstance = (GameObject)GameObject.Instantiate(frag, randomItemLocation, randomRotation);
-            // The integer overload gives 20 to 29 with the defaults. For tossPower 24, RR falls
+            // The integer overload gives 20 to 29 with the defaults. For tossPower 24, sideForce falls
             // between -12 and 12. It is used for both x and z, so fragments fly out on a diagonal.
             float tossPower = UnityEngine.Random.Range(minPower,maxPower);
-            float RR = UnityEngine.Random.Range((- tossPower / 2),tossPower / 2);
-            fragInstance.rigidbody.AddForce(new Vector3(RR,tossPower,RR), ForceMode.Impulse);
+            float sideForce = UnityEngine.Random.Range((- tossPower / 2),tossPower / 2);
+            fragInstance.rigidbody.AddForce(new Vector3(sideForce,tossPower,sideForce), ForceMode.Impulse);
             StartCoroutine(fadeOut(fragInstance));
             // Spawns one fragment per frame, so all eight appear over eight frames.
             yield return null;

@@ -77,9 +77,9 @@ public class MountianSphereTrigger : UnityEngine.MonoBehaviour
             // The int overload with the defaults 20 and 30 gives 20 to 29. For 24 the sideways
             // force is between -12 and 12.
             float tossPower = UnityEngine.Random.Range(minPower, maxPower);
-            float RR = UnityEngine.Random.Range(-tossPower / 2, tossPower / 2);
+            float sideForce = UnityEngine.Random.Range(-tossPower / 2, tossPower / 2);
             fragInstance.transform.localScale = new UnityEngine.Vector3(5, 5, 5);
-            fragInstance.rigidbody.AddForce(new UnityEngine.Vector3(RR, tossPower, RR), UnityEngine.ForceMode.Impulse);
+            fragInstance.rigidbody.AddForce(new UnityEngine.Vector3(sideForce, tossPower, sideForce), UnityEngine.ForceMode.Impulse);
             StartCoroutine(fadeOut(fragInstance));
             // Spawns one fragment per frame, eight frames in all.
             yield return null;
