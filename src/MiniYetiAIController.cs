@@ -99,11 +99,11 @@ public class MiniYetiAIController : MonoBehaviour
 		Vector3 relative = transform.InverseTransformPoint(targetLocation);
 		// This is the signed yaw to the target in degrees. Positive means the target is to the
 		// right.
-		float angles = Mathf.Atan2(relative.x,relative.z) * Mathf.Rad2Deg;
-		float amount = rotateSpeed * Time.deltaTime;
-		float angles2 = Mathf.Clamp(angles,-amount,amount);
-		transform.Rotate(0,angles2,0);
-		return angles;
+		float targetAngle = Mathf.Atan2(relative.x,relative.z) * Mathf.Rad2Deg;
+		float angleThisFrame = rotateSpeed * Time.deltaTime;
+		float clampedAngle = Mathf.Clamp(targetAngle,-angleThisFrame,angleThisFrame);
+		transform.Rotate(0,clampedAngle,0);
+		return targetAngle;
 	}
 	public virtual void turnAround() //used by level 2 'Hard Balls' and level 3 'Braw all over me'
 	{
