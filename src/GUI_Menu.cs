@@ -21,14 +21,14 @@ public class GUI_Menu : MonoBehaviour {
 	public void Update () {
 		if(Input.GetMouseButtonDown(0)){
 			RaycastHit hit = new RaycastHit();
-			Transform theHitGO = null;
+			Transform hitTransform = null;
 			Ray theRay = theCamera.ScreenPointToRay(Input.mousePosition);
 			if (Physics.Raycast(theRay, out hit, 10)) {
-				theHitGO = hit.collider.gameObject.transform;
+				hitTransform = hit.collider.gameObject.transform;
 				
 				// Matched by tag rather than by object, so any collider tagged "backBtn" starts
 				// the exit.
-				if(theHitGO.tag == "backBtn"){
+				if(hitTransform.tag == "backBtn"){
 					StartCoroutine(anmiateButtonsOut());
 				}
 			}

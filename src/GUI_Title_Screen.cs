@@ -73,13 +73,13 @@ public class GUI_Title_Screen : MonoBehaviour {
 		if ( Input.GetMouseButtonDown(0) ) 
 		{
 			RaycastHit hit = new RaycastHit();
-			GameObject @object = null;
+			GameObject hitObject = null;
 				
 			// Only taps whose ray hits a collider count; a tap on empty space does nothing.
 			if ( Physics.Raycast(theCamera.ScreenPointToRay(Input.mousePosition), out hit))
 			{
-				@object = hit.collider.gameObject;
-				StartCoroutine(buttonClicked(@object));
+				hitObject = hit.collider.gameObject;
+				StartCoroutine(buttonClicked(hitObject));
 			}
 		}		
  	}
@@ -88,12 +88,12 @@ public class GUI_Title_Screen : MonoBehaviour {
 	/// Buttons are matched by GameObject name, so renaming one in the scene disconnects it. Names
 	/// not listed do nothing.
 	/// </summary>
-	public IEnumerator buttonClicked(GameObject @object) {
-		switch (@object.name) {
+	public IEnumerator buttonClicked(GameObject button) {
+		switch (button.name) {
 			case "titleScreen:btn-levelSelect":
 				break;
 			case "titleScreen:btn-newGame":
-				@object.SendMessage("activate");
+				button.SendMessage("activate");
 				playClickSound();
 				// The 0.25 second pause lets the click sound and the activate message play out
 				// before the scene changes.
@@ -101,18 +101,18 @@ public class GUI_Title_Screen : MonoBehaviour {
 				loadGame();
 				break;
 			case "titleScreen:btn-training":
-				@object.SendMessage("activate");
+				button.SendMessage("activate");
 				playClickSound();
 				yield return new WaitForSeconds(0.25f);
 				Application.LoadLevel("Tutorial0");
 				break;
 			case "titleScreen:btn-sound":
 				playClickSound();
-				@object.SendMessage("toggle");
+				button.SendMessage("toggle");
 				break;
 			case "titleScreen:btn-music":
 				playClickSound();
-				@object.SendMessage("toggle");
+				button.SendMessage("toggle");
 				break;
 			case "titleScreen:btn-facebook":
 				Application.OpenURL("http://www.facebook.com/pages/ExampleStudio/000000000000000");
