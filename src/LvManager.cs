@@ -74,8 +74,8 @@ public class LvManager : MonoBehaviour
 	{
 		// Every audio source first gets the effects volume. The music and ambient sources are then
 		// set again to the music volume, so this order must be kept.
-		AudioSource[] audioVal = (AudioSource[])(FindObjectsOfType(typeof(AudioSource)));
-		foreach(AudioSource aud in audioVal)
+		AudioSource[] audioSources = (AudioSource[])(FindObjectsOfType(typeof(AudioSource)));
+		foreach(AudioSource aud in audioSources)
 			aud.GetComponent<AudioSource>().volume = GAMESTATE.SFXVOLUME;
 		bgMusic bgAudio = (bgMusic)(FindObjectOfType(typeof(bgMusic)));
 		bgAmbient bgAmbientVal = (bgAmbient)(FindObjectOfType(typeof(bgAmbient)));
@@ -201,9 +201,9 @@ public class LvManager : MonoBehaviour
 	{
 		TriggerIceCycleDrop[] iceCycleDrops = (TriggerIceCycleDrop[])(FindObjectsOfType(typeof(TriggerIceCycleDrop)));
 		TriggerRockDrop[] rockDrops = (TriggerRockDrop[])(FindObjectsOfType(typeof(TriggerRockDrop)));
-		foreach(var icePosDrop in iceCycleDrops)
-			icePosDrop.isActive = true;
-		foreach(var rockPosDrop in rockDrops)
-			rockPosDrop.isActive = true;
+		foreach(var iceCycleDrop in iceCycleDrops)
+			iceCycleDrop.isActive = true;
+		foreach(var rockDrop in rockDrops)
+			rockDrop.isActive = true;
 	}
 }
