@@ -74,8 +74,8 @@ public class LvManager : MonoBehaviour
 	{
 		// Every audio source first gets the effects volume. The music and ambient sources are then
 		// set again to the music volume, so this order must be kept.
-		AudioSource[] audioVal = (AudioSource[])(FindObjectsOfType(typeof(AudioSource)));
-		foreach(AudioSource aud in audioVal)
+		AudioSource[] audioSources = (AudioSource[])(FindObjectsOfType(typeof(AudioSource)));
+		foreach(AudioSource aud in audioSources)
 			aud.GetComponent<AudioSource>().volume = GAMESTATE.SFXVOLUME;
 		bgMusic bgAudio = (bgMusic)(FindObjectOfType(typeof(bgMusic)));
 		bgAmbient bgAmbientVal = (bgAmbient)(FindObjectOfType(typeof(bgAmbient)));
@@ -193,17 +193,17 @@ public class LvManager : MonoBehaviour
 	}
 	public virtual void  resetObjectPositions()
 	{
-		ResetPosition[] resetPositions = (ResetPosition[])(FindObjectsOfType(typeof(ResetPosition))) as ResetPosition[];
+		ResetPosition[] resetPositions = (ResetPosition[])(FindObjectsOfType(typeof(ResetPosition)));
 		foreach(ResetPosition resetPos in resetPositions)
 			resetPos.resetPositionRotation();
 	}
 	public virtual void  resetTriggers()
 	{
-		TriggerIceCycleDrop[] iceCycleDrops = (TriggerIceCycleDrop[])(FindObjectsOfType(typeof(TriggerIceCycleDrop))) as TriggerIceCycleDrop[];
-		TriggerRockDrop[] rockDrops = (TriggerRockDrop[])(FindObjectsOfType(typeof(TriggerRockDrop))) as TriggerRockDrop[];
-		foreach(var icePosDrop in iceCycleDrops)
-			icePosDrop.isActive = true;
-		foreach(var rockPosDrop in rockDrops)
-			rockPosDrop.isActive = true;
+		TriggerIceCycleDrop[] iceCycleDrops = (TriggerIceCycleDrop[])(FindObjectsOfType(typeof(TriggerIceCycleDrop)));
+		TriggerRockDrop[] rockDrops = (TriggerRockDrop[])(FindObjectsOfType(typeof(TriggerRockDrop)));
+		foreach(var iceCycleDrop in iceCycleDrops)
+			iceCycleDrop.isActive = true;
+		foreach(var rockDrop in rockDrops)
+			rockDrop.isActive = true;
 	}
 }

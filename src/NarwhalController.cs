@@ -14,10 +14,10 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         health = 100;
         attackTimeDelta = 5f;
         attackRotateSpeed = 80f;
-        damageMin = (float) 3;
-        damageMax = (float) 20;
+        damageMin = 3;
+        damageMax = 20;
         continousAttackLimit = 3;
-        projectileVelocity = (float) 3;
+        projectileVelocity = 3;
         colors = new UnityEngine.Color[2];
         gravityCutoff = -0.45f;
         canAttack = true;
@@ -31,9 +31,9 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void Start()
     {
-        cameraScript = ((UnityEngine.Component) UnityEngine.Camera.main).GetComponent("CameraControllerMain") as CameraControllerMain;
+        cameraScript = UnityEngine.Camera.main.GetComponent("CameraControllerMain") as CameraControllerMain;
         ignoreCollision(theCollider, "invWallObjects");
-        defaultPositionY = ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.position.y;
+        defaultPositionY = transform.parent.transform.position.y;
         UnityEngine.GameObject lvMan = UnityEngine.GameObject.Find("_LEVELMANAGER");
         LevelScript = lvMan.GetComponent("LvManager") as LvManager;
         useRigidbody = false;
@@ -51,7 +51,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
             directionChange = 1;
             gravityCutoff = 0.5f;
         }
-        if (!(((UnityEngine.Component) this).transform.position.y <= gravityCutoff) && isBOSS)
+        if (!(transform.position.y <= gravityCutoff) && isBOSS)
         {
             bossRigidbody.useGravity = true;
         }
@@ -67,7 +67,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
             // twice as hard as one 5 units away.
             if (!(bossRigidbody.velocity.magnitude >= 15))
             {
-                direction = target.transform.position - ((UnityEngine.Component) this).transform.position;
+                direction = target.transform.position - transform.position;
                 direction *= directionChange;
                 bossRigidbody.AddForce(direction * bossSpeed);
             }
@@ -76,12 +76,12 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         {
             if (useRigidbody && isDead)
             {
-                dist = UnityEngine.Vector3.Distance(((UnityEngine.Component) this).transform.position, target.transform.position);
+                dist = UnityEngine.Vector3.Distance(transform.position, target.transform.position);
                 // After death the creature keeps drifting toward the player but stops pushing once
                 // within 5 units.
                 if (!(bossRigidbody.velocity.magnitude >= 15) && !(dist <= 5))
                 {
-                    direction = target.transform.position - ((UnityEngine.Component) this).transform.position;
+                    direction = target.transform.position - transform.position;
                     direction *= directionChange;
                     bossRigidbody.AddForce(direction * bossSpeed);
                 }
@@ -99,7 +99,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         switchTimer += UnityEngine.Time.deltaTime;
         if (switchTimer > 10)
         {
-            switchTimer = (int) 0;
+            switchTimer = 0;
             switchReady = true;
         }
         if (isBOSS && switchReady)
@@ -146,10 +146,10 @@ public class NarwhalController : UnityEngine.MonoBehaviour
             if (!(currentPosition.x <= lastPosition.x))
             {
                 // Lerping by 0.5*deltaTime each step closes about 1% of the gap per 0.02 s step.
-                lerpX = UnityEngine.Mathf.Lerp(((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.position.x, target.transform.position.x, 0.5f * UnityEngine.Time.deltaTime);
-                newPositionX = ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.position;
+                lerpX = UnityEngine.Mathf.Lerp(transform.parent.transform.position.x, target.transform.position.x, 0.5f * UnityEngine.Time.deltaTime);
+                newPositionX = transform.parent.transform.position;
                 newPositionX.x = lerpX;
-                ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.position = newPositionX;
+                transform.parent.transform.position = newPositionX;
                 lastPosition = currentPosition;
             }
         }
@@ -161,10 +161,10 @@ public class NarwhalController : UnityEngine.MonoBehaviour
             {
                 currentPosition = target.transform.position;
             }
-            lerpZ = UnityEngine.Mathf.Lerp(((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.position.z, target.transform.position.z, UnityEngine.Time.deltaTime);
-            newPositionZ = ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.position;
+            lerpZ = UnityEngine.Mathf.Lerp(transform.parent.transform.position.z, target.transform.position.z, UnityEngine.Time.deltaTime);
+            newPositionZ = transform.parent.transform.position;
             newPositionZ.z = lerpZ;
-            ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.position = newPositionZ;
+            transform.parent.transform.position = newPositionZ;
             lastPosition = currentPosition;
         }
     }
@@ -183,22 +183,22 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         continousAttack = true;
         continousAttackNumber = 0;
         health = 100;
-        healthController.setHealth((float) health);
+        healthController.setHealth(health);
         healthController.animateIn();
-        ((UnityEngine.Component) this).transform.localScale = new UnityEngine.Vector3((float) 1, (float) 1, (float) 1);
+        transform.localScale = new UnityEngine.Vector3(1, 1, 1);
         followPlayerX = false;
         followPlayerZ = false;
         // The rigidbody is added to the parent, and only once. Later calls reuse the existing one.
-        if (!((bool) (UnityEngine.Object) bossRigidbody))
+        if (!bossRigidbody)
         {
             addRigidBody();
         }
         useRigidbody = true;
         facePlayer = false;
         faceDirection = true;
-        ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.localScale = new UnityEngine.Vector3((float) 1, (float) 1, (float) 1);
-        UnityEngine.Vector3 NewPosition = arenaLocations[(int)(1)].position;
-        ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.position = NewPosition;
+        transform.parent.transform.localScale = new UnityEngine.Vector3(1, 1, 1);
+        UnityEngine.Vector3 NewPosition = arenaLocations[1].position;
+        transform.parent.transform.position = NewPosition;
         taunt();
     }
 
@@ -213,35 +213,35 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         {
             isDead = false;
             setupBoss();
-            ((UnityEngine.Behaviour) shadow).enabled = true;
+            shadow.enabled = true;
             bossSpeed += 7;
-            ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).animation.Stop();
-            ((UnityEngine.Component) this).animation.Stop();
+            transform.parent.animation.Stop();
+            animation.Stop();
             // Removing PickupItems and retagging as boss-narwhal ties in with fireProjectile,
             // which ignores collisions with that tag.
-            UnityEngine.Object.Destroy((UnityEngine.Object) ((UnityEngine.Component) this).GetComponent("PickupItems"));
-            ((UnityEngine.Component) this).gameObject.tag = "boss-narwhal";
+            UnityEngine.Object.Destroy(GetComponent("PickupItems"));
+            gameObject.tag = "boss-narwhal";
             taunt();
         }
         else
         {
-            ((UnityEngine.Component) this).transform.localScale = new UnityEngine.Vector3((float) 0.75, (float) 0.75, (float) 0.75);
+            transform.localScale = new UnityEngine.Vector3(0.75f, 0.75f, 0.75f);
         }
     }
 
     public virtual void stopAudio()
     {
-        ((UnityEngine.Component) this).audio.Pause();
+        audio.Pause();
         audioMain.Pause();
-        ((UnityEngine.Component) this).audio.volume = (float) 0;
-        audioMain.volume = (float) 0;
+        audio.volume = 0;
+        audioMain.volume = 0;
     }
 
     public virtual void startAudio()
     {
-        ((UnityEngine.Component) this).audio.Play();
+        audio.Play();
         audioMain.Play();
-        ((UnityEngine.Component) this).audio.volume = GAMESTATE.SFXVOLUME;
+        audio.volume = GAMESTATE.SFXVOLUME;
         audioMain.volume = GAMESTATE.SFXVOLUME;
     }
 
@@ -251,9 +251,9 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void addRigidBody()
     {
-        bossRigidbody = (UnityEngine.Rigidbody) (object) ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).gameObject.AddComponent(typeof(UnityEngine.Rigidbody));
-        bossRigidbody.mass = (float) 10;
-        bossRigidbody.drag = (float) 1;
+        bossRigidbody = (UnityEngine.Rigidbody) transform.parent.gameObject.AddComponent(typeof(UnityEngine.Rigidbody));
+        bossRigidbody.mass = 10;
+        bossRigidbody.drag = 1;
         bossRigidbody.angularDrag = 0.05f;
         bossRigidbody.useGravity = false;
         bossRigidbody.constraints = UnityEngine.RigidbodyConstraints.FreezeRotationX;
@@ -263,7 +263,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     {
         setState("attacking");
         directionChange = 1;
-        ((UnityEngine.Component) this).animation.Play("attack");
+        animation.Play("attack");
         StartCoroutine_Auto(attackLoop());
     }
 
@@ -273,11 +273,11 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual System.Collections.IEnumerator attackLoop()
     {
-        Jump((float) 25);
-        ((UnityEngine.Component) this).audio.clip = clickSound;
-        ((UnityEngine.Component) this).audio.Play();
-        ((UnityEngine.Component) this).audio.loop = false;
-        yield return new UnityEngine.WaitForSeconds((float) 2);
+        Jump(25);
+        audio.clip = clickSound;
+        audio.Play();
+        audio.loop = false;
+        yield return new UnityEngine.WaitForSeconds(2);
         redoAttack();
     }
 
@@ -295,7 +295,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         directionChange = 1;
         faceDirection = true;
         facePlayer = false;
-        ((UnityEngine.Component) this).animation.Play("flop");
+        animation.Play("flop");
         StartCoroutine_Auto(jumpLoop());
     }
 
@@ -305,7 +305,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual System.Collections.IEnumerator jumpLoop()
     {
-        Jump((float) 150);
+        Jump(150);
         yield return new UnityEngine.WaitForSeconds(1.5f);
         redoJump();
     }
@@ -320,45 +320,45 @@ public class NarwhalController : UnityEngine.MonoBehaviour
 
     public virtual void Jump(float amount)
     {
-        bossRigidbody.AddForce(((UnityEngine.Component) this).transform.up * amount, UnityEngine.ForceMode.Impulse);
+        bossRigidbody.AddForce(transform.up * amount, UnityEngine.ForceMode.Impulse);
     }
 
     public virtual void taunt()
     {
         setState("taunting");
         directionChange = 1;
-        ((UnityEngine.Component) this).audio.clip = laughSound;
-        ((UnityEngine.Component) this).audio.Play();
-        ((UnityEngine.Component) this).audio.loop = false;
-        ((UnityEngine.Component) this).animation.wrapMode = UnityEngine.WrapMode.Loop;
-        ((UnityEngine.Component) this).animation.Play("taunt");
+        audio.clip = laughSound;
+        audio.Play();
+        audio.loop = false;
+        animation.wrapMode = UnityEngine.WrapMode.Loop;
+        animation.Play("taunt");
     }
 
     public virtual void idle()
     {
         setState("idle");
         directionChange = 1;
-        ((UnityEngine.Component) this).audio.clip = clickSound;
-        ((UnityEngine.Component) this).audio.Play();
-        ((UnityEngine.Component) this).audio.loop = false;
-        ((UnityEngine.Component) this).animation.wrapMode = UnityEngine.WrapMode.Loop;
-        ((UnityEngine.Component) this).animation.Play("idle");
+        audio.clip = clickSound;
+        audio.Play();
+        audio.loop = false;
+        animation.wrapMode = UnityEngine.WrapMode.Loop;
+        animation.Play("idle");
     }
 
     public virtual System.Collections.IEnumerator hide()
     {
         canAttack = false;
-        ((UnityEngine.Component) this).animation.Stop();
-        ((UnityEngine.Component) this).animation.wrapMode = UnityEngine.WrapMode.ClampForever;
-        ((UnityEngine.Component) this).animation.PlayQueued("hide", UnityEngine.QueueMode.PlayNow);
-        yield return new UnityEngine.WaitForSeconds(((UnityEngine.Component) this).animation.clip.length);
+        animation.Stop();
+        animation.wrapMode = UnityEngine.WrapMode.ClampForever;
+        animation.PlayQueued("hide", UnityEngine.QueueMode.PlayNow);
+        yield return new UnityEngine.WaitForSeconds(animation.clip.length);
     }
 
     public virtual System.Collections.IEnumerator appear()
     {
-        ((UnityEngine.Component) this).animation.wrapMode = UnityEngine.WrapMode.ClampForever;
-        ((UnityEngine.Component) this).animation.PlayQueued("appear", UnityEngine.QueueMode.PlayNow);
-        yield return new UnityEngine.WaitForSeconds((float) 1);
+        animation.wrapMode = UnityEngine.WrapMode.ClampForever;
+        animation.PlayQueued("appear", UnityEngine.QueueMode.PlayNow);
+        yield return new UnityEngine.WaitForSeconds(1);
     }
 
     /// <summary>
@@ -371,26 +371,26 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         faceDirection = true;
         facePlayer = false;
         directionChange = -1;
-        yield return new UnityEngine.WaitForSeconds((float) 3);
-        switchTimer = (int) 8;
+        yield return new UnityEngine.WaitForSeconds(3);
+        switchTimer = 8;
         directionChange = 1;
     }
 
     public virtual System.Collections.IEnumerator dive()
     {
-        ((UnityEngine.Component) this).animation.Stop();
-        ((UnityEngine.Component) this).animation.wrapMode = UnityEngine.WrapMode.Loop;
-        ((UnityEngine.Component) this).animation.Play("dive");
+        animation.Stop();
+        animation.wrapMode = UnityEngine.WrapMode.Loop;
+        animation.Play("dive");
         yield return new UnityEngine.WaitForSeconds(0.5f);
-        ((UnityEngine.Component) this).audio.clip = screechSound;
-        ((UnityEngine.Component) this).audio.Play();
-        ((UnityEngine.Component) this).audio.loop = false;
+        audio.clip = screechSound;
+        audio.Play();
+        audio.loop = false;
     }
 
     public virtual void splashWater()
     {
-        UnityEngine.GameObject splashInstance = ((UnityEngine.GameObject) UnityEngine.Object.Instantiate(waterSplash, ((UnityEngine.Component) this).transform.position, ((UnityEngine.Component) this).transform.rotation)) as UnityEngine.GameObject;
-        splashInstance.transform.rotation = UnityEngine.Quaternion.Euler((float) 0, (float) 90, (float) 0);
+        UnityEngine.GameObject splashInstance = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(waterSplash, transform.position, transform.rotation);
+        splashInstance.transform.rotation = UnityEngine.Quaternion.Euler(0, 90, 0);
     }
 
     /// <summary>
@@ -412,7 +412,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
             continousAttackNumber++;
             if (continousAttackNumber >= continousAttackLimit)
             {
-                continousAttackNumber = (int) 0;
+                continousAttackNumber = 0;
                 if (isBOSS)
                 {
                     // For the boss the retreat is hideAppear, which reverses the chase and does
@@ -429,24 +429,24 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         {
             return;
         }
-        if ((bool) (UnityEngine.Object) hitSound && isAttackable)
+        if (hitSound && isAttackable)
         {
-            ((UnityEngine.Component) this).audio.clip = hitSound;
-            ((UnityEngine.Component) this).audio.Play();
-            ((UnityEngine.Component) this).audio.loop = false;
+            audio.clip = hitSound;
+            audio.Play();
+            audio.loop = false;
         }
         // A zero or positive amount never kills. Health is clamped to 0 so the health bar never
         // gets a negative value.
         health += amount;
         if (health <= 0 && !isDead)
         {
-            health = (int) 0;
+            health = 0;
             // isDead is set inside Die on its first step. The !isDead test here, plus the early
             // return above, keeps Die from being started twice.
             StartCoroutine_Auto(Die());
         }
         // The raw (negative) amount goes to the health bar, not the new total.
-        healthController.updateHealth((float) amount);
+        healthController.updateHealth(amount);
         StartCoroutine_Auto(flashBoss());
         // Without continuous attack, every hit makes the creature hide, and hide also clears
         // canAttack.
@@ -466,13 +466,13 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     public virtual System.Collections.IEnumerator flashBoss()
     {
         isAttackable = false;
-        float i = 0;
-        while (i < 0.05f)
+        float timer = 0;
+        while (timer < 0.05f)
         {
-            i += UnityEngine.Time.deltaTime;
-            bossMesh.renderer.materials[(int)(0)].color = colors[(int)(1)];
+            timer += UnityEngine.Time.deltaTime;
+            bossMesh.renderer.materials[0].color = colors[1];
             yield return new UnityEngine.WaitForSeconds(0.1f);
-            bossMesh.renderer.materials[(int)(0)].color = colors[(int)(0)];
+            bossMesh.renderer.materials[0].color = colors[0];
             yield return new UnityEngine.WaitForSeconds(0.1f);
         }
         isAttackable = true;
@@ -481,7 +481,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     public virtual void FacePlayer()
     {
         UnityEngine.Vector3 position = target.transform.position;
-        ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.rotation = UnityEngine.Quaternion.Slerp(((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.rotation, UnityEngine.Quaternion.LookRotation(target.transform.position - ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).transform.position), UnityEngine.Time.deltaTime * attackRotateSpeed);
+        transform.parent.transform.rotation = UnityEngine.Quaternion.Slerp(transform.parent.transform.rotation, UnityEngine.Quaternion.LookRotation(target.transform.position - transform.parent.transform.position), UnityEngine.Time.deltaTime * attackRotateSpeed);
     }
 
     /// <summary>
@@ -493,7 +493,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         UnityEngine.Vector3 vel = bossRigidbody.velocity;
         if (!(vel.sqrMagnitude <= 3))
         {
-            bossRigidbody.rotation = UnityEngine.Quaternion.Slerp(bossRigidbody.rotation, UnityEngine.Quaternion.LookRotation(vel.normalized), UnityEngine.Time.deltaTime * (float) 10);
+            bossRigidbody.rotation = UnityEngine.Quaternion.Slerp(bossRigidbody.rotation, UnityEngine.Quaternion.LookRotation(vel.normalized), UnityEngine.Time.deltaTime * 10);
         }
     }
 
@@ -504,20 +504,20 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual System.Collections.IEnumerator fireProjectile()
     {
-        UnityEngine.GameObject instantiatedProjectile = ((UnityEngine.GameObject) UnityEngine.Object.Instantiate(blastProjectile, horn.transform.position, UnityEngine.Quaternion.identity)) as UnityEngine.GameObject;
+        UnityEngine.GameObject instantiatedProjectile = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(blastProjectile, horn.transform.position, UnityEngine.Quaternion.identity);
         UnityEngine.Vector3 targetDirection = target.transform.position - horn.transform.position;
         UnityEngine.Physics.IgnoreCollision(instantiatedProjectile.collider, theCollider);
         ignoreCollision(instantiatedProjectile.collider, "invWall");
         ignoreCollision(instantiatedProjectile.collider, "invWallObjects");
         ignoreCollision(instantiatedProjectile.collider, "boss-narwhal");
-        float i = 0;
-        while (i < 0.25f)
+        float timer = 0;
+        while (timer < 0.25f)
         {
             instantiatedProjectile.transform.position = horn.transform.position;
-            i += UnityEngine.Time.deltaTime;
+            timer += UnityEngine.Time.deltaTime;
             yield return null;
         }
-        if ((bool) (UnityEngine.Object) instantiatedProjectile.rigidbody)
+        if (instantiatedProjectile.rigidbody)
         {
             instantiatedProjectile.rigidbody.velocity = targetDirection * projectileVelocity;
         }
@@ -529,8 +529,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void setState(string state)
     {
-        string currentState = state;
-        if (currentState == ("taunting"))
+        if (state == ("taunting"))
         {
             isAttacking = false;
             isJumping = false;
@@ -538,7 +537,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         }
         else
         {
-            if (currentState == ("attacking"))
+            if (state == ("attacking"))
             {
                 isAttacking = true;
                 isJumping = false;
@@ -546,7 +545,7 @@ public class NarwhalController : UnityEngine.MonoBehaviour
             }
             else
             {
-                if (currentState == ("jumping"))
+                if (state == ("jumping"))
                 {
                     isJumping = true;
                     isAttacking = false;
@@ -566,11 +565,10 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         {
             UnityEngine.GameObject current = default(UnityEngine.GameObject);
             int index = 0;
-            UnityEngine.GameObject[] list = objects;
-            for (; index < list.Length; ++index)
+            for (; index < objects.Length; ++index)
             {
-                current = (UnityEngine.GameObject) list[index];
-                if ((bool) (UnityEngine.Object) current.GetComponent("Collider") && (UnityEngine.Object) current != (UnityEngine.Object) ((UnityEngine.Component) this).gameObject)
+                current = objects[index];
+                if (current.GetComponent("Collider") && current != gameObject)
                 {
                     UnityEngine.Physics.IgnoreCollision(objectMain, current.collider);
                 }
@@ -582,9 +580,9 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     {
         // The player takes an integer 5 to 9 per trigger entry, because the int overload of Range
         // excludes its upper bound.
-        if (((UnityEngine.Component) other).gameObject.tag == "Player" && !isDead)
+        if (other.gameObject.tag == "Player" && !isDead)
         {
-            ((UnityEngine.Component) other).gameObject.SendMessage("ApplyDamage", UnityEngine.Random.Range((int) 5, (int) 10));
+            other.gameObject.SendMessage("ApplyDamage", UnityEngine.Random.Range(5, 10));
         }
     }
 
@@ -595,14 +593,14 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     public virtual System.Collections.IEnumerator Die()
     {
         isDead = true;
-        ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).animation.PlayQueued("narwhal-shrink", UnityEngine.QueueMode.PlayNow);
-        ((UnityEngine.Behaviour) shadow).enabled = false;
+        transform.parent.animation.PlayQueued("narwhal-shrink", UnityEngine.QueueMode.PlayNow);
+        shadow.enabled = false;
         destroyMinions();
         audioMain.clip = screechSound;
         audioMain.Play();
         yield return StartCoroutine_Auto(blastFireworks());
         LevelScript.StartCoroutine_Auto(LevelScript.winLevel());
-        UnityEngine.Object.Destroy((UnityEngine.Object) ((UnityEngine.Component) this).gameObject);
+        UnityEngine.Object.Destroy(gameObject);
     }
 
     /// <summary>
@@ -613,17 +611,16 @@ public class NarwhalController : UnityEngine.MonoBehaviour
     {
         UnityEngine.GameObject[] fireworks = UnityEngine.GameObject.FindGameObjectsWithTag("fireworks");
         int index = 0;
-        UnityEngine.GameObject[] list = fireworks;
-        int count = list.Length;
+        int count = fireworks.Length;
         while (index < count)
         {
             yield return new UnityEngine.WaitForSeconds(0.3f);
-            ((UnityEngine.ParticleEmitter) list[index].GetComponent(typeof(UnityEngine.ParticleEmitter))).emit = true;
-            ((UnityEngine.Component) this).audio.clip = fireworksSound;
-            ((UnityEngine.Component) this).audio.Play();
+            ((UnityEngine.ParticleEmitter) fireworks[index].GetComponent(typeof(UnityEngine.ParticleEmitter))).emit = true;
+            audio.clip = fireworksSound;
+            audio.Play();
             index++;
         }
-        yield return new UnityEngine.WaitForSeconds((float) 1);
+        yield return new UnityEngine.WaitForSeconds(1);
     }
 
     /// <summary>
@@ -636,10 +633,9 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         {
             UnityEngine.GameObject igloo = default(UnityEngine.GameObject);
             int iglooIndex = 0;
-            UnityEngine.GameObject[] iglooList = igloos;
-            for (; iglooIndex < iglooList.Length; ++iglooIndex)
+            for (; iglooIndex < igloos.Length; ++iglooIndex)
             {
-                igloo = (UnityEngine.GameObject) iglooList[iglooIndex];
+                igloo = igloos[iglooIndex];
                 igloo.SendMessage("die");
             }
         }
@@ -647,10 +643,9 @@ public class NarwhalController : UnityEngine.MonoBehaviour
         {
             UnityEngine.GameObject spawnZone = default(UnityEngine.GameObject);
             int spawnIndex = 0;
-            UnityEngine.GameObject[] spawnList = spawnZones;
-            for (; spawnIndex < spawnList.Length; ++spawnIndex)
+            for (; spawnIndex < spawnZones.Length; ++spawnIndex)
             {
-                spawnZone = (UnityEngine.GameObject) spawnList[spawnIndex];
+                spawnZone = spawnZones[spawnIndex];
                 spawnZone.SendMessage("die");
             }
         }
