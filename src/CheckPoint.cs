@@ -4,7 +4,7 @@ using UnityEngine;
 public class CheckPoint : MonoBehaviour
 {
 	[System.NonSerialized]
-	public static CheckPoint isActivePt;
+	public static CheckPoint activePoint;
 	public CheckPoint firstPt;
 	private CameraControllerMain cameraScript;
 	public PlayerStatus playerStatus;
@@ -14,9 +14,9 @@ public class CheckPoint : MonoBehaviour
 	{
 		cameraScript = Camera.main.GetComponent("CameraControllerMain") as CameraControllerMain;
 		// Every checkpoint writes the shared static here, so all of them need the same firstPt.
-		isActivePt = firstPt;
+		activePoint = firstPt;
 		
-		if(isActivePt == this) BeActive();
+		if(activePoint == this) BeActive();
 		
 	}
 	
@@ -24,7 +24,7 @@ public class CheckPoint : MonoBehaviour
 	{
 		if(other.gameObject.tag == "Player")
 		{
-			if(isActivePt != this) BeActive();
+			if(activePoint != this) BeActive();
 			
 			// The camera offsets are saved on every player entry, even into the active point.
 			cameraScript.setCameraContinuePosition();
@@ -33,7 +33,7 @@ public class CheckPoint : MonoBehaviour
 	
 	public virtual void BeActive()
 	{
-		isActivePt = this;
+		activePoint = this;
 	}
 	
 	public virtual void Main()

@@ -634,8 +634,8 @@ public class PlayerController : MonoBehaviour {
 	}
 	
 	public void resartAtCheckPoint(){
-		if(CheckPoint.isActivePt != null){
-			transform.position = CheckPoint.isActivePt.transform.position;
+		if(CheckPoint.activePoint != null){
+			transform.position = CheckPoint.activePoint.transform.position;
 		}else{
 			// With no active checkpoint, the player is placed at the world origin.
 			transform.position = new Vector3(0, 0, 0);

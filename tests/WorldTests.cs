@@ -124,10 +124,10 @@ public class WorldTests : GameTest {
 		Add<Water>(water);
 		Load();
 		Frames(2);
-		Assert.Same(first, CheckPoint.isActivePt);
+		Assert.Same(first, CheckPoint.activePoint);
 		crate.transform.position = new Vector3(8, 0.5f, 5);
 		MoveTo(20);
-		Assert.Same(second, CheckPoint.isActivePt);
+		Assert.Same(second, CheckPoint.activePoint);
 
 		MoveTo(30);
 		Hit(40);
